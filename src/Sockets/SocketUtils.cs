@@ -1,0 +1,41 @@
+using System.Net;
+using System.Net.Sockets;
+
+namespace EvtaDor.Sockets
+{
+	public class SocketUtils
+	{
+		public static string MyFirstIPAddress
+		{
+			get
+			{
+				IPHostEntry ipe = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName());
+				IPAddress ipaddress = ipe.AddressList[0];
+				return ipaddress.ToString();
+			}
+		}
+		// ==================================================================
+		public static string[] PossibleServerAddresses
+		{
+			get
+			{
+				IPHostEntry ipe = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName());
+
+				IPAddress[] ips = ipe.AddressList;
+				string[] strips = new string[ips.Length + 2];
+
+				for (int i = 0; i < ips.Length; i++)
+				{
+					IPAddress ipaddress = ips[i];
+					strips[i] = ipaddress.ToString();
+				}
+
+				// Default addresses
+				strips[strips.Length - 2] = "0.0.0.0";
+				strips[strips.Length - 1] = "127.0.0.1";
+
+				return strips;
+			}
+		}
+	}
+}

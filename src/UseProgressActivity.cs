@@ -1,0 +1,205 @@
+using System;
+using System.Windows;
+
+namespace EvtaDor
+{
+    namespace DialogsSimple
+    {
+        /// <summary>
+        /// Pro pouziti dlouhe operace. Nelze k tomu pouzit IUseProgress, ktera pocita s operacemi mensimi jak 1 sekunda.
+        /// Zobrazime dialog, ten bezi v threadu. 
+        /// Je tam tlacitko stop a progress ukazuje spotrebovany cas.
+        /// </summary>
+        public class UseProgressActivity : IUseProgressActivity
+        {
+            /// <summary>
+            /// The dialog is created with the object, so the constructor can set owner, title and
+            /// limits before Start; Close sets it to null and Items or Start create a fresh one.
+            /// </summary>
+            DlgProgressActivity dlgProgressActivity = new DlgProgressActivity();
+            /// <summary>
+            /// Reset only by Start when not already running, so a Start after Hide restarts the
+            /// clock while a repeated Start keeps it.
+            /// </summary>
+            DateTime dateTimeStart = DateTime.Now;
+            uint items = 0;
+            bool running = false;
+
+            /// <summary>
+            /// Inicializuj dialog
+            /// </summary>
+            /// <param name="owner">Vlastnik</param>
+            /// <param name="textHeader"></param>
+            /// <param name="textLabel"></param>
+            /// <param name="stopEnable">True - povol tlacitko Stop</param>
+            public UseProgressActivity(Window owner, string textHeader, string textLabel, bool stopEnable)
+            {
+                if (owner != null) dlgProgressActivity.Owner = owner;
+                dlgProgressActivity.Title = textHeader;
+                dlgProgressActivity.LabelName = textLabel;
+                dlgProgressActivity.ProgressStateMin = 0;
+                dlgProgressActivity.ProgressStateMax = 0;
+                dlgProgressActivity.StopEnable = stopEnable;
+                dlgProgressActivity.Topmost = true;
+            }
+
+            /// <summary>
+            /// Pocet iterovanych polozek
+            /// </summary>
+            /// <param name="items"></param>
+            public void Items(uint items)
+            {
+                if (dlgProgressActivity == null) dlgProgressActivity = new DlgProgressActivity();
+                // A zero count means the total is unknown: the labels then show only the item
+                // number and elapsed time.
+                this.items = dlgProgressActivity.ProgressStateMax = items;
+            }
+
+
+            /// <summary>
+            /// Zobraz dialog
+            /// </summary>
+            public void Start()
+            {
+                // Start may be called again while running without losing the elapsed time already
+                // measured.
+                if (!running) dateTimeStart = DateTime.Now;
+                running = true;
+                if (dlgProgressActivity == null)
+                    dlgProgressActivity = new DlgProgressActivity();
+                dlgProgressActivity.Show();
+            }
+
+            /// <summary>
+            /// Uzavri dialog
+            /// </summary>
+            public void Stop()
+            {
+                // Unlike Close, this keeps the reference, so a following Start shows the same
+                // closed window object.
+                dlgProgressActivity.Close();
+                running = false;
+           }
+
+           
+
+            /// <summary>
+            /// True - uzivatel stiskl STOP
+            /// </summary>
+            public Boolean StopSignal
+            {
+                get
+                {
+                    return dlgProgressActivity.StopSignal;
+                }
+            }
+
+            /// <summary>
+            /// Schovej dialog. Neuzavira.
+            /// </summary>
+            public void Hide()
+            {
+                dlgProgressActivity.Hide();
+                running = false;
+            }
+
+            public void Close()
+            {
+                dlgProgressActivity.Close();
+                // Setting null lets Items or Start build a new dialog; StopSignal, Hide, Stop and
+                // ItemActual dereference it without a check until then.
+                dlgProgressActivity = null;
+                running = false;
+            }
+
+
+            /// <summary>
+            /// Nastav aktualni polozku. Vrati true, uzivatel neprerusil.
+            /// </summary>
+            /// <param name="item"></param>
+            /// <returns></returns>
+            public bool ItemActual(uint item)
+            {
+                dlgProgressActivity.ProgressStateAktual = item;
+                if (items != 0)
+                    dlgProgressActivity.LabelState = "Polozka: " + item.ToString() + " z " + items + "     " + ((float)item / items * 100).ToString("F2") + " %";
+                else
+                    dlgProgressActivity.LabelState = "Polozka: " + item.ToString();
+                try
+                {
+                    TimeSpan actualTime = DateTime.Now - dateTimeStart;
+                    // Estimate is elapsed / item * items, e.g. 30 s after item 10 of 40 gives 120
+                    // s in total; with item 0 the division yields infinity or NaN, FromSeconds
+                    // throws and the catch shows placeholders.
+                    TimeSpan sumTime = TimeSpan.FromSeconds(actualTime.TotalSeconds / (uint)item * (uint)items);
+
+                    if (items != 0)
+                        dlgProgressActivity.LabelTime = "Cas " + EvtaDor.Time.TimeUtil01.TimeSpanToString(actualTime, Time.TimeUtil01.EnumTimeSpanFormat.MMmSSs) + " z " + EvtaDor.Time.TimeUtil01.TimeSpanToString(sumTime, Time.TimeUtil01.EnumTimeSpanFormat.MMmSSs);
+                    else
+                        dlgProgressActivity.LabelTime = "Cas " + EvtaDor.Time.TimeUtil01.TimeSpanToString(actualTime, Time.TimeUtil01.EnumTimeSpanFormat.MMmSSs);
+                }
+                catch
+                {
+                    dlgProgressActivity.LabelTime = "Cas " + "... z ... ";
+                }
+
+                // Pumps the message queue so the dialog repaints and the Stop button click is seen
+                // during a loop on the UI thread.
+                System.Windows.Forms.Application.DoEvents();
+
+                if (dlgProgressActivity.StopSignal == true) return false;
+                return true;
+            }
+        }
+
+        public class Utils01
+        {
+            public enum EnumToWhat
+            {
+                None,
+                Screen,
+                Owner
+            }
+
+
+            public static void SetDialogSizeToOwner(Window owner,
+                                                    Window dialog,
+                                                    int percentWidth, int percentHeight,
+                                                    EnumToWhat toWhat)
+            {
+
+                if (owner != null) dialog.Owner = owner;
+                // Centering on the owner is requested even when owner is null, in which case no
+                // size is applied below.
+                if (toWhat != EnumToWhat.None) dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+
+                // Without an owner there is neither a screen nor an owner size to take percentages
+                // from.
+                if (owner == null) return;  /* nic nemam */
+
+
+
+                switch (toWhat)
+                {
+                    // None falls through to Screen, so it sizes against the screen but does not
+                    // set the startup location.
+                    case EnumToWhat.None:
+                    case EnumToWhat.Screen:
+                        var screen = System.Windows.Forms.Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(owner).Handle);
+                        // Percent of the working area of the screen holding the owner, e.g. 50 on
+                        // a 1920 wide area gives 960; zero or negative keeps the current size.
+                        if (percentWidth > 0) dialog.Width = (double)(percentWidth / 100f * screen.WorkingArea.Width);
+                        if (percentHeight > 0) dialog.Height = (double)(percentHeight / 100f * screen.WorkingArea.Height);
+                        break;
+
+                    case EnumToWhat.Owner:
+                        // ActualWidth is zero before the owner has been laid out, which would give
+                        // a zero sized dialog.
+                        if (percentWidth > 0) dialog.Width = (double)(percentWidth / 100f * owner.ActualWidth);
+                        if (percentHeight > 0) dialog.Height = (double)(percentHeight / 100f * owner.ActualHeight);
+                        break;
+                }
+            }
+        }
+    }
+}
