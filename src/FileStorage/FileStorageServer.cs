@@ -189,7 +189,7 @@ namespace EvtaDor.FileStorage
             TaskCompletionSource<object> task = new TaskCompletionSource<object>();
             // apend selects FileDataStoreAppend instead of FileDataStore; the task completes with
             // null as soon as any reply arrives, whatever its marker says.
-            Action((!apend ? EnumServerAction.FileDataStore : EnumServerAction.FileDataStoreAppend), EnumDataType.Text, path: path, name: name, data: data,prms:prms, delegateOnResponseDoneObject: new DelegateActionDone((dataOut) =>
+            Action((!apend ? EnumServerAction.FileDataStore : EnumServerAction.FileDataAppend), EnumDataType.Text, path: path, name: name, data: data,prms:prms, delegateOnResponseDoneObject: new DelegateActionDone((dataOut) =>
             {
                 EnumStatus status = EnumStatus.OK;
                 string dataReturned = (string)dataOut;
@@ -205,7 +205,7 @@ namespace EvtaDor.FileStorage
             // The object is serialised with EnumParams.Mini and sent as the Data value; a
             // serialisation exception escapes before any request is made.
             string dataX = XmlSerialization.ClassToXmlString<T>(data, XmlSerialization.EnumParams.Mini);
-            Action((!apend ? EnumServerAction.FileDataStore : EnumServerAction.FileDataStoreAppend), EnumDataType.Text, path: path, name: name, data: dataX,prms:prms, delegateOnResponseDoneObject: new DelegateActionDone((dataOut) =>
+            Action((!apend ? EnumServerAction.FileDataStore : EnumServerAction.FileDataAppend), EnumDataType.Text, path: path, name: name, data: dataX,prms:prms, delegateOnResponseDoneObject: new DelegateActionDone((dataOut) =>
             {
                 EnumStatus status = EnumStatus.OK;
                 string dataReturned = (string)dataOut;

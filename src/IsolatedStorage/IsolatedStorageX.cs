@@ -2,7 +2,7 @@ using System.IO.IsolatedStorage;
 using System.IO;
 using System.Windows;
 using EvtaDor.Xml;
-using EvtaDor.DirsAndFiles.SpecialDirs;
+using static EvtaDor.DirsAndFiles.SpecialDirs;
 
 namespace EvtaDor.IsolatedStorage
 {

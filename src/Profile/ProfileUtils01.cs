@@ -7,7 +7,7 @@ using System.Xml.Serialization;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using EvtaDor.DirsAndFiles;
-using EvtaDor.DirsAndFiles.SpecialDirs;
+using static EvtaDor.DirsAndFiles.SpecialDirs;
 using EvtaDor.Setup;
 
 

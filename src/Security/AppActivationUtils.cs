@@ -98,7 +98,7 @@ namespace EvtaDor.Security
       //-----
       UserIdentAndPsw.CheckUserParams(InfoAppStatic.Info, InfoUserStatic.Info, InfoAppStatic.Info.AppActivation.SignKey, true);
 
-      if (InfoUserStatic.Info.UserError != InfoUser.EnumUserError.None)
+      if (InfoUserStatic.Info.UserError != UserIdentAndPsw.EnumUserErr.None)
       {
         ActivationError = EnumActivationError.ErrActUsr;
         return;
@@ -107,13 +107,13 @@ namespace EvtaDor.Security
       InfoUserStatic.Info.Psw = InfoUserStatic.Info.Psw.Substring(0, 7) + "---";
       UserIdentAndPsw.SetUserParams(InfoUserStatic.Info, true);
 
-      if (InfoUserStatic.Info.UserType == InfoUser.EnumUserType.None || InfoUserStatic.Info.UserError != InfoUser.EnumUserError.None)
+      if (InfoUserStatic.Info.UserType == UserIdentAndPsw.EnumUserType.None || InfoUserStatic.Info.UserError != UserIdentAndPsw.EnumUserErr.None)
       {
         ActivationError = EnumActivationError.ErrActUsr;
         return;
       }
       //-------------------------------------------------------------------------
-      Boolean isDeveloper = InfoUserStatic.Info.UserType > InfoUser.EnumUserType.Developer || InfoUserStatic.Info.Ident.StartsWith("0000");
+      Boolean isDeveloper = InfoUserStatic.Info.UserType > UserIdentAndPsw.EnumUserType.Developer || InfoUserStatic.Info.Ident.StartsWith("0000");
       //-------------------------------------------------------------------------
       AppActivation appActivation = new AppActivation();
       appActivation.InfoApp = InfoAppStatic.Info.Base;
@@ -166,7 +166,7 @@ namespace EvtaDor.Security
         {
           try
           {
-            ActivationError = (EnumActivationError)Enum.Parse(typeof(EnumActivationError), "ErrSrv" + ssdex.ErrStr);
+            ActivationError = (EnumActivationError)System.Enum.Parse(typeof(EnumActivationError), "ErrSrv" + ssdex.ErrStr);
             return;
           }
           catch
@@ -293,14 +293,14 @@ namespace EvtaDor.Security
       InfoUserStatic.Info = inAppActivation.InfoUser;
       UserIdentAndPsw.CheckUserParams(InfoAppStatic.Info, InfoUserStatic.Info, InfoAppStatic.Info.AppActivation.SignKey, false);
 
-      if (InfoUserStatic.Info.UserError != InfoUser.EnumUserError.None)
+      if (InfoUserStatic.Info.UserError != UserIdentAndPsw.EnumUserErr.None)
       {
         ActivationError = EnumActivationError.ErrActUsr;
         return;
       }
 
       UserIdentAndPsw.SetUserParams(InfoUserStatic.Info, true);
-      if (InfoUserStatic.Info.UserType == InfoUser.EnumUserType.None || InfoUserStatic.Info.UserError != InfoUser.EnumUserError.None)
+      if (InfoUserStatic.Info.UserType == UserIdentAndPsw.EnumUserType.None || InfoUserStatic.Info.UserError != UserIdentAndPsw.EnumUserErr.None)
       {
         ActivationError = EnumActivationError.ErrActUsr;
         return;

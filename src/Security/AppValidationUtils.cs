@@ -90,7 +90,7 @@ namespace EvtaDor.Security
       {
         try
         {
-          ValidationState = (EnumValidationState)Enum.Parse(typeof(EnumValidationState), "ErrSrv" + ssdex.ErrStr);
+          ValidationState = (EnumValidationState)System.Enum.Parse(typeof(EnumValidationState), "ErrSrv" + ssdex.ErrStr);
           return;
         }
         catch

@@ -82,7 +82,7 @@ namespace EvtaDor.Security
                 lActivationError.Content = "Chyba: " + descErr.Name;
             }
 
-            lActivationStatus.Foreground = SolidColorBrushes.GetByColor(AppActivationUtils.ActivationState == AppActivationUtils.EnumActivationState.DoneActive ? Colors.Green : Colors.Red);
+            lActivationStatus.Foreground = EvtaDor.Graphics.Brushes.GetSolidColorBrush(AppActivationUtils.ActivationState == AppActivationUtils.EnumActivationState.DoneActive ? Colors.Green : Colors.Red);
             lUserTypeInfo.Content = AttributesUtils.GetDescriptionAttribute(InfoUserStatic.Info.UserType).Name;
             lTimeValidInfo.Content = InfoUserStatic.Info.TimeValid.HasValue ? InfoUserStatic.Info.TimeValid.Value.ToString("dd'(den) 'MM'(měsíc)' yyyy'(rok)'") : "(Neomezeno)";
             lExtraTasksInfo.Content = UserIdentAndPsw.GetFrendlyStringGromGroups(InfoUserStatic.Info.ExtraGroups);

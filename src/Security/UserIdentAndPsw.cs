@@ -191,6 +191,8 @@ namespace EvtaDor.Security
             RegSpecial = 21,
             [EvtaDor.Controls.Description(Name = "Expert")]
             RegExpert = 30,
+            [EvtaDor.Controls.Description(Name = "Vývojář")]
+            Developer = 40,
             [EvtaDor.Controls.Description(Name = "Admin")]
             RegAdmin = 50
         }

@@ -19,7 +19,6 @@ using System.Threading.Tasks;
 using EvtaDor.Xml;
 using EvtaDor.Time;
 using EvtaDor.Delegates;
-using EvtaDor.Threads;
 
 
 namespace EvtaDor.Server
