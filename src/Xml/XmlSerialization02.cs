@@ -77,7 +77,7 @@ namespace EvtaDor.Xml
         public static void ClassToXmlFile<T>(string filePathName, T t, EnumParams param = EnumParams.None)
             where T : class, new()
         {
-            using (Stream stream = FileUtils02.OpenWrite(filePathName))
+            using (Stream stream = File.Create(filePathName))
             {
                 try
                 {
@@ -145,17 +145,17 @@ namespace EvtaDor.Xml
 
             where T : class, new()
         {
-            using (Stream stream = FileUtils02.OpenRead(filePathName))
+            try
             {
-                try
+                using (Stream stream = FileUtils02.OpenRead(filePathName))
                 {
                     return XmlTextStreamToClass<T>(stream);
                 }
-                catch (Exception ex)
-                {
-                    ShowException("XmlFileToClass<T>", ex.ToString());
-                    return null;
-                }
+            }
+            catch (Exception ex)
+            {
+                ShowException("XmlFileToClass<T>", ex.ToString());
+                return null;
             }
         }
 
