@@ -17,16 +17,40 @@ namespace EvtaDor.Tests
         public void SaveThenLoadInPathFolder()
         {
             string dir = TestDirs.NewTemp();
-            var setup = new SetupWrapper<Settings> { LocationType = SpecialDirs.EnumLocationType.InPath, InPath = dir, FilePath = "sub" };
+            var setup = NewSetup(dir);
             setup.Items.Name = "saved";
             setup.Items.Count = 7;
             setup.Save();
 
-            var loaded = new SetupWrapper<Settings> { LocationType = SpecialDirs.EnumLocationType.InPath, InPath = dir, FilePath = "sub" };
+            var loaded = NewSetup(dir);
             Assert.True(loaded.Load());
             Assert.Equal("saved", loaded.Items.Name);
             Assert.Equal(7, loaded.Items.Count);
             Assert.True(File.Exists(Path.Combine(dir, "sub", "Setup.xml")));
+        }
+
+        static SetupWrapper<Settings> NewSetup(string dir)
+        {
+            return new SetupWrapper<Settings> { LocationType = SpecialDirs.EnumLocationType.InPath, InPath = dir, FilePath = "sub" };
+        }
+
+        [Fact]
+        public void LoadOrCreateWritesDefaultsAndShorterSaveStillLoads()
+        {
+            string dir = TestDirs.NewTemp();
+            var created = NewSetup(dir);
+            Assert.False(created.LoadOrCreate());
+            Assert.False(created.IsLoaded);
+            Assert.True(File.Exists(Path.Combine(dir, "sub", "Setup.xml")));
+            Assert.True(NewSetup(TestDirs.NewTemp()).LoadOrCreate(createAsLoaded: true));
+
+            created.Items.Name = new string('x', 500);
+            created.Save();
+            created.Items.Name = "short";
+            created.Save();
+            var loaded = NewSetup(dir);
+            Assert.True(loaded.LoadOrCreate());
+            Assert.Equal("short", loaded.Items.Name);
         }
     }
 }
