@@ -64,7 +64,7 @@ namespace EvtaDor.Security
       }
       appValidation.MsgIdent = msgIdent.ToString();
       //-------------------------------------------------------------------------
-      String xmlInStr = SecuritySignature.CreateXmlSignature(appValidation, InfoAppStatic.Info.AppActivation.SignKey);
+      String xmlInStr = SecuritySignature.CreateXmlSignature(appValidation, InfoAppStatic.Info.AppValidation.SignKey);
       //-----
       String xmlOutStr;
       try
