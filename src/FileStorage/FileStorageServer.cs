@@ -218,13 +218,13 @@ namespace EvtaDor.FileStorage
         public Task CreateDir(string path, string name)
         {
             TaskCompletionSource<object> task = new TaskCompletionSource<object>();
-            task.SetResult(null);
+            Action(EnumServerAction.FileCreate, EnumDataType.Text, path: path, name: name, delegateOnResponseDoneObject: new DelegateActionDone((dataOut) => task.SetResult(null)));
             return task.Task;
         }
         public Task DeleteFile(string path, string name)
         {
             TaskCompletionSource<object> task = new TaskCompletionSource<object>();
-            task.SetResult(null);
+            Action(EnumServerAction.FileDelete, EnumDataType.Text, path: path, name: name, delegateOnResponseDoneObject: new DelegateActionDone((dataOut) => task.SetResult(null)));
             return task.Task;
         }
         public Task DeleteDir(string path)

@@ -40,6 +40,10 @@ namespace EvtaDor.Server
 							delegateOnFileDone(str);
 						}
 					}
+					else if (delegateOnFileDone != null)
+					{
+						userControl.Dispatcher.BeginInvoke(new Action(() => delegateOnFileDone(str)));
+					}
 				}
 				catch
 				{

@@ -98,9 +98,10 @@ namespace EvtaDor.Server
 							break;
 
 						case EnumDataType.Binary:
-							using (BinaryReader br = new BinaryReader(responseStream))
+							using (MemoryStream ms = new MemoryStream())
 							{
-								data = br.ReadBytes(Convert.ToInt32(responseStream.Length));
+								responseStream.CopyTo(ms);
+								data = ms.ToArray();
 							}
 							break;
 					}
