@@ -101,6 +101,7 @@ namespace EvtaDor.Server
 							using (MemoryStream ms = new MemoryStream())
 							{
 								responseStream.CopyTo(ms);
+								responseStream.Close();
 								data = ms.ToArray();
 							}
 							break;

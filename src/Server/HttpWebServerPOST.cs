@@ -115,6 +115,7 @@ namespace EvtaDor.Server
                                                 using (MemoryStream ms = new MemoryStream())
                                                 {
                                                     stream.CopyTo(ms);
+                                                    stream.Close();
                                                     objectOut = ms.ToArray();
                                                 }
                                                 break;

@@ -1,0 +1,44 @@
+using System.IO;
+using System.Threading.Tasks;
+using EvtaDor.FileStorage;
+using Xunit;
+
+namespace EvtaDor.Tests
+{
+    public class FileStorageLocalTests
+    {
+        public class Item
+        {
+            public string Name { get; set; }
+            public int Count { get; set; }
+        }
+
+        [Fact]
+        public async Task StoreLoadListAndDeleteInFolder()
+        {
+            string dir = TestDirs.NewTemp();
+            IFileStorage fs = new FileStorageLocal(dir);
+            byte[] bytes = { 0, 255, 13, 10, 68 };
+
+            await fs.CreateDir("", "cfg");
+            Assert.Null(await fs.GetFileNames("cfg", "*"));
+            Assert.Null(await fs.GetDirNames("cfg", "*"));
+
+            await fs.StoreFileAsText("cfg", "a.txt", "text ž");
+            await fs.StoreFileAsBinary("cfg", "b.bin", bytes);
+            await fs.StoreFileAsXmlClass("cfg", "c.xml", new Item { Name = "one", Count = 3 });
+            Assert.Equal("text ž", await fs.LoadFileAsText("cfg", "a.txt"));
+            Assert.Equal(bytes, await fs.LoadFileAsBinary("cfg", "b.bin"));
+            Assert.Equal(3, (await fs.LoadFileAsXmlClass<Item>("cfg", "c.xml")).Count);
+            Assert.Equal(new[] { "text ž" }, await fs.LoadFilesAsText(new[] { "cfg\\a.txt" }));
+            Assert.Equal(new[] { "c.xml" }, await fs.GetFileNames("cfg", "*.xml"));
+            Assert.Equal(new[] { "cfg" }, await fs.GetDirNames("", "*"));
+            Assert.Null(await fs.LoadFileAsXmlClass<Item>("cfg", "missing.xml"));
+
+            await fs.DeleteFile("cfg", "a.txt");
+            Assert.False(File.Exists(Path.Combine(dir, "cfg", "a.txt")));
+            await fs.DeleteDir("cfg");
+            Assert.False(Directory.Exists(Path.Combine(dir, "cfg")));
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System.IO;
+using System.Threading.Tasks;
+using EvtaDor.FileStorage;
+using Xunit;
+
+namespace EvtaDor.Tests
+{
+    public class FileStorageServerTests
+    {
+        // Waits at most 10 s for the server's reply
+        static async Task<T> Done<T>(Task<T> task)
+        {
+            await Done((Task)task);
+            return task.Result;
+        }
+
+        static async Task Done(Task task)
+        {
+            Assert.True(task == await Task.WhenAny(task, Task.Delay(10000)), "no reply from the server");
+        }
+
+        [Fact]
+        public async Task StoreLoadListAndDeleteOnServer()
+        {
+            using (var srv = new ScriptServerFixture("secret"))
+            {
+                var fs = new FileStorageServer(srv.Url, "cgi", "files.php") { Pswd = "secret" };
+                byte[] bytes = { 0, 255, 13, 10, 68 };
+
+                await Done(fs.StoreFileAsText("data\\sub", "a.txt", "one "));
+                await Done(fs.StoreFileAsText("data\\sub", "a.txt", "two ž", apend: true));
+                Assert.Equal("one two ž", await Done(fs.LoadFileAsText("data/sub", "a.txt")));
+                await Done(fs.StoreFileAsXmlClass("data", "c.xml", new FileStorageLocalTests.Item { Name = "one", Count = 3 }));
+                Assert.Equal(3, (await Done(fs.LoadFileAsXmlClass<FileStorageLocalTests.Item>("data", "c.xml"))).Count);
+                await Done(fs.StoreFileAsText("data", "d.txt", "x"));
+                Assert.Equal(new[] { "c.xml" }, await Done(fs.GetFileNames("data", "*.xml")));
+                Assert.Equal(new[] { "sub" }, await Done(fs.GetDirNames("data", "*")));
+
+                File.WriteAllBytes(Path.Combine(srv.Root, "data", "b.bin"), bytes);
+                Assert.Equal(new[] { bytes, bytes }, await Done(fs.LoadFilesAsBinary("data", new[] { "b.bin", "b.bin" })));
+
+                await Done(fs.CreateDir("data", "new"));
+                Assert.True(Directory.Exists(Path.Combine(srv.Root, "data", "new")));
+                await Done(fs.DeleteFile("data/sub", "a.txt"));
+                Assert.False(File.Exists(Path.Combine(srv.Root, "data", "sub", "a.txt")));
+                Assert.Null(await Done(fs.LoadFileAsText("data/sub", "a.txt")));
+                Assert.Null(await Done(fs.LoadFileAsXmlClass<FileStorageLocalTests.Item>("data", "missing.xml")));
+
+                Assert.Equal("ping ž", await Done(fs.RequestData("ping ž")));
+                Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d$", await Done(fs.ActionSpecial(EnumServerAction.GetDateTime)));
+
+                var wrong = new FileStorageServer(srv.Url, "cgi", "files.php") { Pswd = "wrong" };
+                await Done(wrong.StoreFileAsText("data", "e.txt", "x"));
+                Assert.False(File.Exists(Path.Combine(srv.Root, "data", "e.txt")));
+                Assert.Null(await Done(wrong.LoadFileAsText("data", "d.txt")));
+            }
+        }
+    }
+}
