@@ -92,5 +92,16 @@ namespace EvtaDor.Tests
             Assert.Equal(EnumValidationState.ErrValWeb, AppValidationUtils.ValidationState);
             Assert.Null(AppValidationUtils.AppValidationRec);
         }
+
+        [Fact]
+        public async Task ValidateIsRefusedByTheLicenceServerStandIn()
+        {
+            using (var server = new ScriptServerFixture())
+            {
+                InfoAppStatic.Info = new InfoApp { Base = { AppNameShort = "App" }, AppValidation = { SignKey = "validation-key", ServerAddress = server.Url, ServerPsw = "x" } };
+                await Bounded(AppValidationUtils.Validate());
+                Assert.Equal(EnumValidationState.ErrSrvInPsw, AppValidationUtils.ValidationState);
+            }
+        }
     }
 }
