@@ -504,7 +504,7 @@ namespace EvtaDor.Sockets
 		// ****************************************************
 		public bool Send(byte value)
 		{
-			return true;
+			return Send(new byte[] { value });
 		}
 		//==========================
 		public bool Send(byte[] values)
@@ -605,7 +605,18 @@ namespace EvtaDor.Sockets
 		// ----------------------------
 		public int Read(ref string readData)
 		{
-			return 0;
+			if (textReader == null) return 0;
+
+			try
+			{
+				networkStream.ReadTimeout = 100;
+				readData = textReader.ReadLine();
+			}
+			catch (Exception)
+			{
+				return 0;
+			}
+			return readData == null ? 0 : readData.Length;
 		}
 
 		// Reads an object from stream

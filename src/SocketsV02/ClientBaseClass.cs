@@ -28,6 +28,26 @@ namespace EvtaDor.SocketsV02
             add { delegateClientReceiveString += value; }
             remove { delegateClientReceiveString -= value; }
             }
+        public event DelegateClientReceiveBinary OnClientReceiveBinary
+            {
+            add { delegateClientReceiveBinary += value; }
+            remove { delegateClientReceiveBinary -= value; }
+            }
+        public event DelegateClientReceiveBinaryField OnClientReceiveBinaryField
+            {
+            add { delegateClientReceiveBinaryField += value; }
+            remove { delegateClientReceiveBinaryField -= value; }
+            }
+        public event DelegateClientReceiveChar OnClientReceiveChar
+            {
+            add { delegateClientReceiveChar += value; }
+            remove { delegateClientReceiveChar -= value; }
+            }
+        public event DelegateClientReceiveObject OnClientReceiveObject
+            {
+            add { delegateClientReceiveObject += value; }
+            remove { delegateClientReceiveObject -= value; }
+            }
         public event DelegateClientException OnClientExceptionSocket
             {
             add { delegateClientExceptionSocket += value; }
@@ -255,7 +275,7 @@ namespace EvtaDor.SocketsV02
             }
         public bool Send(byte value)
             {
-            return true;
+            return Send(new byte[] { value });
             }
         public bool Send(byte[] values)
             {

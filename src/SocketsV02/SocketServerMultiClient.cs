@@ -175,6 +175,13 @@ namespace EvtaDor.SocketsV02
             client.Ident = count++;
             client.OnClientConnect += OnServerClientConnect;
             client.OnClientReceiveString += OnServerClientReceiveString;
+            client.OnClientReceiveBinary += OnServerClientReceiveBinary;
+            client.OnClientReceiveBinaryField += OnServerClientReceiveBinaryField;
+            client.OnClientReceiveChar += OnServerClientReceiveChar;
+            client.OnClientReceiveObject += OnServerClientReceiveObject;
+            client.OnClientExceptionSocket += OnServerClientExceptionSocket;
+            client.OnClientExceptionIO += OnServerClientExceptionIO;
+            client.OnClientException += OnServerClientException;
             client.OnClientDisConnect += OnServerClientDisConnect;
             lock (clients)
                 {
@@ -191,6 +198,13 @@ namespace EvtaDor.SocketsV02
             client.ReceiveStop();
             client.OnClientConnect -= OnServerClientConnect;
             client.OnClientReceiveString -= OnServerClientReceiveString;
+            client.OnClientReceiveBinary -= OnServerClientReceiveBinary;
+            client.OnClientReceiveBinaryField -= OnServerClientReceiveBinaryField;
+            client.OnClientReceiveChar -= OnServerClientReceiveChar;
+            client.OnClientReceiveObject -= OnServerClientReceiveObject;
+            client.OnClientExceptionSocket -= OnServerClientExceptionSocket;
+            client.OnClientExceptionIO -= OnServerClientExceptionIO;
+            client.OnClientException -= OnServerClientException;
             client.OnClientDisConnect -= OnServerClientDisConnect;
             }
         private void OnServerClientConnect(ClientBaseClass clientTemp)
@@ -208,6 +222,41 @@ namespace EvtaDor.SocketsV02
             {
             if (delServerReceiveString != null)
                 delServerReceiveString(this, client, value);
+            }
+        private void OnServerClientReceiveBinary(ClientBaseClass client, byte value)
+            {
+            if (delServerReceiveBinary != null)
+                delServerReceiveBinary(this, client, value);
+            }
+        private void OnServerClientReceiveBinaryField(ClientBaseClass client, byte[] value)
+            {
+            if (delServerReceiveBinaryField != null)
+                delServerReceiveBinaryField(this, client, value);
+            }
+        private void OnServerClientReceiveChar(ClientBaseClass client, char value)
+            {
+            if (delServerReceiveChar != null)
+                delServerReceiveChar(this, client, value);
+            }
+        private void OnServerClientReceiveObject(ClientBaseClass client, object value)
+            {
+            if (delServerReceiveObject != null)
+                delServerReceiveObject(this, client, value);
+            }
+        private void OnServerClientExceptionSocket(ClientBaseClass client, Exception xe)
+            {
+            if (delServerClientExceptionSocket != null)
+                delServerClientExceptionSocket(this, (SocketClientServer)client, xe);
+            }
+        private void OnServerClientExceptionIO(ClientBaseClass client, Exception xe)
+            {
+            if (delServerClientExceptionIO != null)
+                delServerClientExceptionIO(this, (SocketClientServer)client, xe);
+            }
+        private void OnServerClientException(ClientBaseClass client, Exception xe)
+            {
+            if (delServerClientException != null)
+                delServerClientException(this, (SocketClientServer)client, xe);
             }
 
         public void Send(string value)
