@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using EvtaDor.Sockets;
+using Xunit;
+using Mode = EvtaDor.Sockets.SocketUniversal01.EnumDataMode;
+
+namespace EvtaDor.Tests
+{
+    public class SocketUniversal01Tests
+    {
+        [Serializable]
+        public class Payload { public string Text; public int Number; }
+
+        internal static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        internal static T Take<T>(BlockingCollection<T> items)
+        {
+            Assert.True(items.TryTake(out T item, 5000), "nothing arrived in time");
+            return item;
+        }
+
+        // A server and a client on loopback, both told of the connection; body runs, then all is closed
+        static void Connected(Mode mode, Action<SocketUniversal01, SocketUniversal01> body, bool clientByEvent = true)
+        {
+            var server = new SocketUniversal01(mode);
+            var client = new SocketUniversal01(mode) { ReceiveByEvent = clientByEvent };
+            var up = new CountdownEvent(clientByEvent ? 2 : 1);
+            server.OnClientConnect += (p, ident) => up.Signal();
+            client.OnClientConnect += (p, ident) => up.Signal();
+            int port = FreePort();
+            Assert.True(server.ConnectAsServer("127.0.0.1", port));
+            try
+            {
+                Assert.True(client.ConnectAsClient("127.0.0.1", port));
+                Assert.True(up.Wait(5000));
+                body(server, client);
+            }
+            finally
+            {
+                client.DisConnectAsClient();
+                server.DisConnectAsServer();
+            }
+        }
+
+        [Fact]
+        public void StringsBothWaysThenServerSeesDisconnect()
+        {
+            Connected(Mode.String, (server, client) =>
+            {
+                var got = new BlockingCollection<string>();
+                var gone = new ManualResetEvent(false);
+                server.OnReceiveString += (p, v) => got.Add("server:" + v);
+                client.OnReceiveString += (p, v) => got.Add("client:" + v);
+                server.OnClientDisConnect += p => gone.Set();
+
+                Assert.True(client.Send("hello"));
+                Assert.Equal("server:hello", Take(got));
+                Assert.True(server.Send("world"));
+                Assert.Equal("client:world", Take(got));
+
+                client.DisConnectAsClient();
+                Assert.True(gone.WaitOne(5000));
+            });
+        }
+
+        [Fact]
+        public void BytesByteFieldsCharsAndObjectsArrive()
+        {
+            var got = new BlockingCollection<object>();
+            Connected(Mode.Binary, (server, client) =>
+            {
+                server.OnReceiveBinary += (p, v) => got.Add(v);
+                Assert.True(client.Send((byte)7));
+                Assert.Equal((byte)7, Take(got));
+            });
+            Connected(Mode.BinaryField, (server, client) =>
+            {
+                client.OnReceiveBinaryField += (p, v) => got.Add(v);
+                Assert.True(server.Send(new byte[] { 1, 2 }));
+                Assert.Equal(new byte[] { 1, 2 }, Take(got)); // BinaryFieldLength 2 by default
+            });
+            Connected(Mode.Char, (server, client) =>
+            {
+                server.OnReceiveChar += (p, v) => got.Add(v);
+                Assert.True(client.Send("ab"));
+                Assert.Equal('a', Take(got));
+                Assert.Equal('b', Take(got));
+            });
+            Connected(Mode.Object, (server, client) =>
+            {
+                var objects = new BlockingCollection<object>(); // got still gets the line end of Char
+                client.OnReceiveObject += (p, v) => objects.Add(v);
+                Assert.True(server.Send((object)new Payload { Text = "x", Number = 42 }));
+                var payload = Assert.IsType<Payload>(Take(objects));
+                Assert.Equal("x", payload.Text);
+                Assert.Equal(42, payload.Number);
+            });
+        }
+
+        [Fact]
+        public void ReadLineWithoutEventsAndRefusedConnect()
+        {
+            Connected(Mode.String, (server, client) =>
+            {
+                string line = "unchanged";
+                // nothing sent yet: Read gives 0 soon instead of blocking
+                var empty = Task.Run(() => client.Read(ref line));
+                Assert.True(empty.Wait(5000));
+                Assert.Equal(0, empty.Result);
+
+                Assert.True(server.Send("polled line"));
+                Assert.True(SpinWait.SpinUntil(() => client.Read(ref line) > 0, 5000));
+                Assert.Equal("polled line", line);
+            }, clientByEvent: false);
+
+            Assert.False(new SocketUniversal01().ConnectAsClient("127.0.0.1", FreePort()));
+        }
+    }
+}
