@@ -24,7 +24,7 @@ namespace EvtaDor.Text
                     list.RemoveAt(i);
                 else
                     {
-                    list[i] = Regex.Replace(list[i].ToLower(), @"(?<=\b(?:mc|mac)?)[a-zA-Z](?<!'s\b)",
+                    list[i] = Regex.Replace(list[i].ToLower(), @"(?<=\b(?:mc|mac)?)\p{L}(?<!'s\b)",
                         delegate (Match m)
                         {
                         return m.Value.ToUpper();
