@@ -228,7 +228,6 @@ namespace EvtaDor.Sockets
 			receiveServerStop = true;
 
 			tcpListener.Stop();
-			receiveThread.Abort();
 
 			ClientSocketClose();
 			receiveThread.Join();
@@ -301,7 +300,6 @@ namespace EvtaDor.Sockets
 					networkStream = null;
 				}
 
-				receiveThread.Abort();
 				receiveThread.Join();
 				receiveThread = null;
 			}

@@ -36,29 +36,6 @@ namespace EvtaDor.Tests
         }
 
         [Fact]
-        public void ShowFileInNotePadReachesTheStandIn()
-        {
-            // The repo's stubs/ folder (notepad.exe stand-in) goes first on this process's PATH
-            string up = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(up, "stubs", "notepad.exe")))
-                up = Path.GetDirectoryName(up.TrimEnd(Path.DirectorySeparatorChar));
-            Environment.SetEnvironmentVariable("PATH", Path.Combine(up, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
-
-            string dir = TestDirs.NewTemp();
-            string shown = Path.Combine(dir, "shown.txt");
-            Environment.SetEnvironmentVariable("NOTEPAD_OUT", shown);
-            string file = Path.Combine(dir, "my notes.txt");
-            File.WriteAllText(file, "hello notepad");
-
-            Files.ShowFileInNotePad(file);
-
-            // Notepad is not waited for
-            for (int i = 0; i < 100 && !(File.Exists(shown) && new FileInfo(shown).Length > 0); i++)
-                Thread.Sleep(100);
-            Assert.Equal("hello notepad", File.ReadAllText(shown));
-        }
-
-        [Fact]
         public void FileUtilsSaveLoadDelete()
         {
             string dir = TestDirs.NewTemp();
@@ -103,6 +80,38 @@ namespace EvtaDor.Tests
         {
             Beeper.Beep();
             Assert.Throws<ArgumentOutOfRangeException>(() => Beeper.Beep(36));
+        }
+    }
+
+    // Setting environment variables races with other threads reading them (Mono's setenv/getenv),
+    // so this runs alone, after the parallel tests
+    [CollectionDefinition("Environment", DisableParallelization = true)]
+    public class EnvironmentCollection { }
+
+    [Collection("Environment")]
+    public class NotePadTests
+    {
+        [Fact]
+        public void ShowFileInNotePadReachesTheStandIn()
+        {
+            // The repo's stubs/ folder (notepad.exe stand-in) goes first on this process's PATH
+            string up = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(up, "stubs", "notepad.exe")))
+                up = Path.GetDirectoryName(up.TrimEnd(Path.DirectorySeparatorChar));
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(up, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+
+            string dir = TestDirs.NewTemp();
+            string shown = Path.Combine(dir, "shown.txt");
+            Environment.SetEnvironmentVariable("NOTEPAD_OUT", shown);
+            string file = Path.Combine(dir, "my notes.txt");
+            File.WriteAllText(file, "hello notepad");
+
+            Files.ShowFileInNotePad(file);
+
+            // Notepad is not waited for
+            for (int i = 0; i < 100 && !(File.Exists(shown) && new FileInfo(shown).Length > 0); i++)
+                Thread.Sleep(100);
+            Assert.Equal("hello notepad", File.ReadAllText(shown));
         }
     }
 }
