@@ -34,7 +34,7 @@ namespace EvtaDor.Enum
         {
             // The field is looked up by the name ToString() returns, so a combined flags value or
             // a number with no member finds no field and yields null.
-            var attrib = value.GetType().GetRuntimeField(value.ToString())?.GetCustomAttributes(typeof(DescriptionAttribute)).SingleOrDefault() as DescriptionAttribute;
+            var attrib = AttributesUtils.GetDescriptionAttribute(value);
             if (attrib == null)
                 return null;
             else
