@@ -178,9 +178,12 @@ namespace EvtaDor.FileStorage
             TaskCompletionSource<object> task = new TaskCompletionSource<object>();
             try
             {
-                // WriteAllBytes creates or overwrites the file; any exception is caught and
-                // ignored, so the task completes successfully even when nothing was written.
-                File.WriteAllBytes(Path.Combine(baseAddress, path , name), data);
+                // Without apend the file is created or overwritten, with it the data is added at
+                // its end; any exception is caught and ignored, so the task completes successfully
+                // even when nothing was written.
+                using (var stream = new FileStream(Path.Combine(baseAddress, path , name), apend ? FileMode.Append : FileMode.Create))
+                {   stream.Write(data, 0, data.Length);
+                }
             }
             catch (Exception)
             {               
@@ -194,9 +197,10 @@ namespace EvtaDor.FileStorage
             TaskCompletionSource<object> task = new TaskCompletionSource<object>();
             try
             {
-                // Text overwrites any existing file in the same way, and failures are likewise
-                // swallowed.
-                File.WriteAllText(Path.Combine(baseAddress, path , name), data);
+                // Text overwrites or, with apend, extends the file in the same way, and failures
+                // are likewise swallowed.
+                if (apend) File.AppendAllText(Path.Combine(baseAddress, path , name), data);
+                else File.WriteAllText(Path.Combine(baseAddress, path , name), data);
             }
             catch (Exception)
             {               
@@ -216,7 +220,8 @@ namespace EvtaDor.FileStorage
 
             try
             {
-                File.WriteAllText(Path.Combine(baseAddress, path, name), dataX);
+                if (apend) File.AppendAllText(Path.Combine(baseAddress, path, name), dataX);
+                else File.WriteAllText(Path.Combine(baseAddress, path, name), dataX);
             }
             catch (Exception)
             {                

@@ -187,7 +187,7 @@ namespace EvtaDor.FileStorage
         public Task StoreFileAsText(string path, string name, string data, bool apend = false, EnumOtherParams prms = EnumOtherParams.None)
         {
             TaskCompletionSource<object> task = new TaskCompletionSource<object>();
-            // apend selects FileDataStoreAppend instead of FileDataStore; the task completes with
+            // apend selects FileDataAppend instead of FileDataStore; the task completes with
             // null as soon as any reply arrives, whatever its marker says.
             Action((!apend ? EnumServerAction.FileDataStore : EnumServerAction.FileDataAppend), EnumDataType.Text, path: path, name: name, data: data,prms:prms, delegateOnResponseDoneObject: new DelegateActionDone((dataOut) =>
             {

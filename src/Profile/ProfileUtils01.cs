@@ -143,6 +143,8 @@ namespace EvtaDor.Profile
             OneProfileSetup profileOne2 = (OneProfileSetup)dlgProfile.cbProfiles.SelectedItem;
             setup.Items.ProfileLast = profileOne2.Name;
             SaveSettings(false);
+            if (useNewProfileNow)
+                UpdateListOfProfiles(false);
 
             // Uvolneni okna
             dlgProfile = null;

@@ -433,11 +433,12 @@ namespace EvtaDor.Server
                         ValuesOutSet(HttpServeDirAndFileUtils.EnumActionParams.OtherParams.ToString(), otherParams.ToString());
                     }
 
-                    // Only ListOfFiles replies are reshaped here. Every other action passes the
-                    // base result object on unchanged, and the callback strips any marker itself.
+                    // Only ListOfFiles and ListOfDirectories replies are reshaped here. Every other
+                    // action passes the base result object on unchanged, and the callback strips
+                    // any marker itself.
                     Start(dataType, new DelegatesUniversal.DelegateUniversalObjectObjectToVoid((dataOut, tagOut) =>
                     {
-                        if (action == EnumServerAction.ListOfFiles)
+                        if (action == EnumServerAction.ListOfFiles || action == EnumServerAction.ListOfDirectories)
                         {
                             EnumStatus statusOut = EnumStatus.None;
                             string dataTemp = (string)dataOut;
@@ -489,12 +490,12 @@ namespace EvtaDor.Server
                                 {
                                     // path is relative to localDirectory. Only names are kept, so
                                     // "root/sub/a.txt" is listed as "a.txt".
-                                    entries = Directory.EnumerateFiles(Path.Combine(localDirectory, path));
+                                    entries = Directory.EnumerateFiles(Path.Combine(localDirectory, path), name);
                                 }
 
                                 if (action == EnumServerAction.ListOfDirectories)
                                 {
-                                    entries = Directory.EnumerateDirectories(Path.Combine(localDirectory, path));
+                                    entries = Directory.EnumerateDirectories(Path.Combine(localDirectory, path), name);
                                 }
 
                                 foreach (var file in entries)
@@ -575,8 +576,25 @@ namespace EvtaDor.Server
                             // still runs with null.
                             if (dataType == EnumDataType.Text)
                             {
-                                File.WriteAllText(Path.Combine(localDirectory, path, name), data);
+                                if (action == EnumServerAction.FileDataAppend) File.AppendAllText(Path.Combine(localDirectory, path, name), data);
+                                else File.WriteAllText(Path.Combine(localDirectory, path, name), data);
                             }
+
+                            if (delegateOnResponseDoneObject != null)
+                            {
+                                if (EventOnUIDispatcher)
+                                {
+                                    Application.Current.Dispatcher.BeginInvoke(new System.Action(() => delegateOnResponseDoneObject(null, tag)));
+                                }
+                                else
+                                {
+                                    delegateOnResponseDoneObject(null, tag);
+                                }
+                            }
+                            break;
+
+                        case HttpServeDirAndFileUtils.EnumServerAction.FileDelete:
+                            File.Delete(Path.Combine(localDirectory, path, name));
 
                             if (delegateOnResponseDoneObject != null)
                             {

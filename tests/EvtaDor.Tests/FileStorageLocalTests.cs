@@ -35,6 +35,14 @@ namespace EvtaDor.Tests
             Assert.Equal(new[] { "cfg" }, await fs.GetDirNames("", "*"));
             Assert.Null(await fs.LoadFileAsXmlClass<Item>("cfg", "missing.xml"));
 
+            await fs.StoreFileAsText("cfg", "list.txt", "mléko, ");
+            await fs.StoreFileAsText("cfg", "list.txt", "chléb", apend: true);
+            Assert.Equal("mléko, chléb", await fs.LoadFileAsText("cfg", "list.txt"));
+            await fs.StoreFileAsBinary("cfg", "b.bin", bytes, apend: true);
+            Assert.Equal(2 * bytes.Length, (await fs.LoadFileAsBinary("cfg", "b.bin")).Length);
+            await fs.StoreFileAsBinary("cfg", "b.bin", bytes);
+            Assert.Equal(bytes, await fs.LoadFileAsBinary("cfg", "b.bin"));
+
             await fs.DeleteFile("cfg", "a.txt");
             Assert.False(File.Exists(Path.Combine(dir, "cfg", "a.txt")));
             await fs.DeleteDir("cfg");
