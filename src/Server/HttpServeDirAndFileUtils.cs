@@ -507,20 +507,7 @@ namespace EvtaDor.Server
                                 // reports as Failed.
                                 string[] dataOut = items.Count == 0 ? null : items.ToArray();
 
-                                if (delegateOnResponseDoneObject != null)
-                                {
-                                    // When EventOnUIDispatcher is set, the callback is queued on
-                                    // the WPF application dispatcher and Start returns before it
-                                    // runs. That needs a running WPF Application.
-                                    if (EventOnUIDispatcher)
-                                    {
-                                        Application.Current.Dispatcher.BeginInvoke(new System.Action(() => delegateOnResponseDoneObject(dataOut, tag)));
-                                    }
-                                    else
-                                    {
-                                        delegateOnResponseDoneObject(dataOut, tag);
-                                    }
-                                }
+                                LocalDone(delegateOnResponseDoneObject, dataOut, tag);
                             }
                             break;
 
@@ -541,17 +528,7 @@ namespace EvtaDor.Server
                                         break;
                                 }
 
-                                if (delegateOnResponseDoneObject != null)
-                                {
-                                    if (EventOnUIDispatcher)
-                                    {
-                                        Application.Current.Dispatcher.BeginInvoke(new System.Action(() => delegateOnResponseDoneObject(dataOut, tag)));
-                                    }
-                                    else
-                                    {
-                                        delegateOnResponseDoneObject(dataOut, tag);
-                                    }
-                                }
+                                LocalDone(delegateOnResponseDoneObject, dataOut, tag);
                             }
                             break;
 
@@ -580,33 +557,13 @@ namespace EvtaDor.Server
                                 else File.WriteAllText(Path.Combine(localDirectory, path, name), data);
                             }
 
-                            if (delegateOnResponseDoneObject != null)
-                            {
-                                if (EventOnUIDispatcher)
-                                {
-                                    Application.Current.Dispatcher.BeginInvoke(new System.Action(() => delegateOnResponseDoneObject(null, tag)));
-                                }
-                                else
-                                {
-                                    delegateOnResponseDoneObject(null, tag);
-                                }
-                            }
+                            LocalDone(delegateOnResponseDoneObject, null, tag);
                             break;
 
                         case HttpServeDirAndFileUtils.EnumServerAction.FileDelete:
                             File.Delete(Path.Combine(localDirectory, path, name));
 
-                            if (delegateOnResponseDoneObject != null)
-                            {
-                                if (EventOnUIDispatcher)
-                                {
-                                    Application.Current.Dispatcher.BeginInvoke(new System.Action(() => delegateOnResponseDoneObject(null, tag)));
-                                }
-                                else
-                                {
-                                    delegateOnResponseDoneObject(null, tag);
-                                }
-                            }
+                            LocalDone(delegateOnResponseDoneObject, null, tag);
                             break;
                     }
 
@@ -614,6 +571,26 @@ namespace EvtaDor.Server
             }
         }
 
+
+        /// <summary>
+        /// Hands a local result to the callback. When EventOnUIDispatcher is set, the callback is
+        /// queued on the WPF application dispatcher and Start returns before it runs. That needs a
+        /// running WPF Application.
+        /// </summary>
+        void LocalDone(DelegatesUniversal.DelegateUniversalObjectObjectToVoid delegateOnResponseDoneObject, object dataOut, object tag)
+        {
+            if (delegateOnResponseDoneObject != null)
+            {
+                if (EventOnUIDispatcher)
+                {
+                    Application.Current.Dispatcher.BeginInvoke(new System.Action(() => delegateOnResponseDoneObject(dataOut, tag)));
+                }
+                else
+                {
+                    delegateOnResponseDoneObject(dataOut, tag);
+                }
+            }
+        }
 
         /// <summary>
         /// Takes everything before the last '/': "a/b/c.txt" gives "a/b". A name with no '/' gives
