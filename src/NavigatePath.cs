@@ -53,6 +53,7 @@ namespace EvtaDor
                 // SelectedPath is copied back even on Cancel, where it still holds the path set
                 // before the dialog opened.
                 dirPath = folderBrowserDialog.SelectedPath;
+                folderBrowserDialog.Dispose();
                 return ret;
             }
         }
@@ -108,6 +109,7 @@ namespace EvtaDor
 
                     // Graphics from a window handle is not retained by the window, so anything
                     // drawn is lost on repaint and Size clears it.
+                    g?.Dispose();
                     g = System.Drawing.Graphics.FromHwnd(dlgGraph.Handle);
                     dlgGraph.Show();
                     this.Size(dlgGraph);
@@ -130,7 +132,8 @@ namespace EvtaDor
                     // edge.
                     this.scaleY = (double)this.height / 65000;
                     // A new Graphics is taken because the old one does not follow the resized
-                    // window.
+                    // window; the old one is released.
+                    g?.Dispose();
                     g = System.Drawing.Graphics.FromHwnd(form.Handle);
                     g.Clear(System.Drawing.Color.White);
                 }
@@ -287,7 +290,7 @@ namespace EvtaDor
             public void Draw(int x,int y)
             {
                 if (g != null)
-                    g.FillEllipse(brush, (int)(width/2+ x*scaleX), (int)(height/2 + y*scaleY), size,size);
+                    g.FillEllipse(brush, (int)(width/2+ x*scaleX), (int)(height/2 - y*scaleY), size,size);
             }
 
 

@@ -14,11 +14,14 @@ namespace EvtaDor.AppWPF
             System.Drawing.Size sizeTest;
             do
             {
+                font?.Dispose();
                 font = new System.Drawing.Font("Arial", ++size);
                 sizeTest = TextRenderer.MeasureText(text, font, new System.Drawing.Size(width, height), TextFormatFlags.Default);
             }
             while (sizeTest.Width < width && sizeTest.Height < height);
-            font = new System.Drawing.Font("Arial", --size);
+            font.Dispose();
+            // A box too small even for 1-point text still gets the 1-point font.
+            font = new System.Drawing.Font("Arial", System.Math.Max(--size, 1));
             return font;
         }
 

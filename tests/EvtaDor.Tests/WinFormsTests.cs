@@ -116,7 +116,7 @@ namespace EvtaDor.Tests
                 var xy = new SimpleWinFormDrawXY { RangeX = 200, RangeY = 200 };
                 xy.Init(xyForm);
                 xy.Draw(20, 30);
-                Assert.Equal(Color.Blue.ToArgb(), ScreenPixel(xyForm, 100 + 20 + 2, 100 + 30 + 2).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), ScreenPixel(xyForm, 100 + 20 + 2, 100 - 30 + 2).ToArgb());
                 xyForm.Close();
             });
         }
@@ -133,6 +133,9 @@ namespace EvtaDor.Tests
                 Assert.True(fits.Width < 120 && fits.Height < 40, $"{fits} does not fit");
                 Size next = measure(new Font(font.FontFamily, font.Size + 1));
                 Assert.False(next.Width < 120 && next.Height < 40, $"size {font.Size + 1} fits too");
+                // a box too small even for 1-point text gives the smallest font tried
+                var tiny = (Font)typeof(Text01).GetMethod("FindFont", flags).Invoke(null, new object[] { "AAA", 1, 1 });
+                Assert.Equal(1, tiny.Size);
             });
         }
     }
