@@ -14,9 +14,14 @@ namespace EvtaDor
         {
             /// <summary>
             /// The dialog is created with the object, so the constructor can set owner, title and
-            /// limits before Start; Close sets it to null and Items or Start create a fresh one.
+            /// limits before Start; Stop and Close set it to null and Items or Start create a fresh
+            /// one through newDialog.
             /// </summary>
             DlgProgressActivity dlgProgressActivity = new DlgProgressActivity();
+            /// <summary>
+            /// Builds a dialog set up as the constructor sets up the first one.
+            /// </summary>
+            readonly Func<DlgProgressActivity> newDialog;
             /// <summary>
             /// Reset only by Start when not already running, so a Start after Hide restarts the
             /// clock while a repeated Start keeps it.
@@ -41,6 +46,7 @@ namespace EvtaDor
                 dlgProgressActivity.ProgressStateMax = 0;
                 dlgProgressActivity.StopEnable = stopEnable;
                 dlgProgressActivity.Topmost = true;
+                newDialog = () => new UseProgressActivity(owner, textHeader, textLabel, stopEnable).dlgProgressActivity;
             }
 
             /// <summary>
@@ -49,7 +55,7 @@ namespace EvtaDor
             /// <param name="items"></param>
             public void Items(uint items)
             {
-                if (dlgProgressActivity == null) dlgProgressActivity = new DlgProgressActivity();
+                if (dlgProgressActivity == null) dlgProgressActivity = newDialog();
                 // A zero count means the total is unknown: the labels then show only the item
                 // number and elapsed time.
                 this.items = dlgProgressActivity.ProgressStateMax = items;
@@ -66,7 +72,7 @@ namespace EvtaDor
                 if (!running) dateTimeStart = DateTime.Now;
                 running = true;
                 if (dlgProgressActivity == null)
-                    dlgProgressActivity = new DlgProgressActivity();
+                    dlgProgressActivity = newDialog();
                 dlgProgressActivity.Show();
             }
 
@@ -75,9 +81,10 @@ namespace EvtaDor
             /// </summary>
             public void Stop()
             {
-                // Unlike Close, this keeps the reference, so a following Start shows the same
-                // closed window object.
-                dlgProgressActivity.Close();
+                // A closed window cannot be shown again, so like Close this drops it and a following
+                // Start builds a new one.
+                dlgProgressActivity?.Close();
+                dlgProgressActivity = null;
                 running = false;
            }
 
@@ -90,7 +97,7 @@ namespace EvtaDor
             {
                 get
                 {
-                    return dlgProgressActivity.StopSignal;
+                    return dlgProgressActivity?.StopSignal == true;
                 }
             }
 
@@ -99,15 +106,15 @@ namespace EvtaDor
             /// </summary>
             public void Hide()
             {
-                dlgProgressActivity.Hide();
+                dlgProgressActivity?.Hide();
                 running = false;
             }
 
             public void Close()
             {
-                dlgProgressActivity.Close();
-                // Setting null lets Items or Start build a new dialog; StopSignal, Hide, Stop and
-                // ItemActual dereference it without a check until then.
+                dlgProgressActivity?.Close();
+                // Setting null lets Items or Start build a new dialog; until then StopSignal is
+                // false, Hide, Stop and Close do nothing and ItemActual only returns true.
                 dlgProgressActivity = null;
                 running = false;
             }
@@ -120,6 +127,7 @@ namespace EvtaDor
             /// <returns></returns>
             public bool ItemActual(uint item)
             {
+                if (dlgProgressActivity == null) return true;
                 dlgProgressActivity.ProgressStateAktual = item;
                 if (items != 0)
                     dlgProgressActivity.LabelState = "Polozka: " + item.ToString() + " z " + items + "     " + ((float)item / items * 100).ToString("F2") + " %";
@@ -186,10 +194,13 @@ namespace EvtaDor
                     case EnumToWhat.None:
                     case EnumToWhat.Screen:
                         var screen = System.Windows.Forms.Screen.FromHandle(new System.Windows.Interop.WindowInteropHelper(owner).Handle);
-                        // Percent of the working area of the screen holding the owner, e.g. 50 on
-                        // a 1920 wide area gives 960; zero or negative keeps the current size.
-                        if (percentWidth > 0) dialog.Width = (double)(percentWidth / 100f * screen.WorkingArea.Width);
-                        if (percentHeight > 0) dialog.Height = (double)(percentHeight / 100f * screen.WorkingArea.Height);
+                        var dpi = System.Windows.Media.VisualTreeHelper.GetDpi(owner);
+                        // Percent of the working area of the screen holding the owner, turned from
+                        // pixels into device-independent units, e.g. 50 on a 1920 pixel wide area
+                        // gives 960 at 100 % scaling and 640 at 150 %; zero or negative keeps the
+                        // current size.
+                        if (percentWidth > 0) dialog.Width = (double)(percentWidth / 100f * screen.WorkingArea.Width / dpi.DpiScaleX);
+                        if (percentHeight > 0) dialog.Height = (double)(percentHeight / 100f * screen.WorkingArea.Height / dpi.DpiScaleY);
                         break;
 
                     case EnumToWhat.Owner:

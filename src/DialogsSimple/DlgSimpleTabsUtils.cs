@@ -68,7 +68,7 @@ namespace EvtaDor.DialogsSimple
 
         public bool IsTabs => tabs != null && tabs.Count > 0;
 
-        public TabControlItemgInfo[] Tabs => tabs.ToArray();
+        public TabControlItemgInfo[] Tabs => tabs?.ToArray();
     }
 
     public class DlgSimpleTabsUtils
@@ -135,7 +135,7 @@ namespace EvtaDor.DialogsSimple
 
             // OK only. Every page first writes its controls back with GetValues, then each
             // SetupWrapper in its data is saved. Other objects in dataToFromPage are not saved.
-            // OnDlgClosed gets true after OK and false otherwise.
+            // OnDlgClosed gets true after OK and false otherwise, also when a page or a save fails.
             dlgSimpleTabs.Closing += ((sender, e) =>
             {
                 try
@@ -156,6 +156,7 @@ namespace EvtaDor.DialogsSimple
                 }
                 catch (Exception)
                 {
+                    OnDlgClosed?.Invoke(false);
                 }
             });
             dlgSimpleTabs.ShowDialog();

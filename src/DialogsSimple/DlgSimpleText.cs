@@ -29,9 +29,12 @@ namespace EvtaDor.DialogsSimple
             YesNo = Yes | No
         }
 
-        readonly DlgSimpleEmpty dlgSimpleEmpty = new DlgSimpleEmpty();
+        DlgSimpleEmpty dlgSimpleEmpty = new DlgSimpleEmpty();
         public void ShowDailog()
         {
+            // A closed window cannot be shown again, so a later call builds a fresh one instead of
+            // adding rows and children to the used one.
+            if (dlgSimpleEmpty.GridBase.Children.Count > 0) dlgSimpleEmpty = new DlgSimpleEmpty();
             Result = EnumButtons.None;
             dlgSimpleEmpty.Owner = Owner;
             dlgSimpleEmpty.Width = 500;

@@ -75,9 +75,12 @@ namespace EvtaDor.Others
                             }
                     }
                 }
-                // The file path renders the element directly without scaling, so with scale above
-                // 1 it fills only the top-left part of the bitmap.
-                bitmap.Render(element);
+                // Drawn through a VisualBrush in a scaled DrawingVisual, as on the clipboard path, so
+                // the rendering fills the scaled bitmap.
+                System.Windows.Media.DrawingVisual fileVisual = new System.Windows.Media.DrawingVisual { Transform = new System.Windows.Media.ScaleTransform(scale, scale) };
+                using (System.Windows.Media.DrawingContext drawingContext = fileVisual.RenderOpen())
+                    drawingContext.DrawRectangle(new System.Windows.Media.VisualBrush(element), null, new System.Windows.Rect(0, 0, (int)element.ActualWidth, (int)element.ActualHeight));
+                bitmap.Render(fileVisual);
                 encoder.Frames.Add(BitmapFrame.Create(bitmap));
                 using (var st = System.IO.File.Open(dialog.FileName, System.IO.FileMode.Create))
                 {

@@ -32,7 +32,7 @@ namespace EvtaDor.Windows
             double elementHeight = element.ActualHeight;
             SaveFileDialog sfd = null;
 
-            if ((param & EnumTarget.ToMask) == EnumTarget.ToFile)
+            if ((param & EnumTarget.ToFile) == EnumTarget.ToFile)
                 {
                 if (string.IsNullOrWhiteSpace(fileName))
                     fileName = "Obrazek";
@@ -88,19 +88,19 @@ namespace EvtaDor.Windows
             if ((param & EnumTarget.ToMask) == EnumTarget.ToClipboard && (param & EnumTarget.AsImage) == EnumTarget.AsImage)
                 Clipboard.SetImage(renderTarget);
 
-            if ((param & EnumTarget.ToMask) == EnumTarget.ToFile)
+            if ((param & EnumTarget.ToFile) == EnumTarget.ToFile)
                 {
                 BitmapEncoder encoder = new PngBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(renderTarget));
 
-                using (Stream os = File.Open(sfd.FileName, FileMode.OpenOrCreate))
+                using (Stream os = File.Open(sfd.FileName, FileMode.Create))
                     {
                     encoder.Save(os);
                     }
 
-                if ((param & EnumTarget.ToMask) == EnumTarget.ToClipboard)
+                if ((param & EnumTarget.ToClipboard) == EnumTarget.ToClipboard)
                     {
-                    Others.Clipboard.StoreFile(fileName);
+                    Others.Clipboard.StoreFile(sfd.FileName);
                     }
                 }
 
