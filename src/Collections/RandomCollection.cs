@@ -1,9 +1,9 @@
 /*
  * Hands out the items of a list in random order without repeats: each cycle copies the source into
  * a working list and removes every picked item, refilling the list once it is empty. The last pick
- * carries over between cycles so that, with at least two items, a new cycle never starts with the
- * item that ended the previous one. Assigning Source or calling Reload restarts the cycle, and
- * Clear makes Next return default until a new source is set.
+ * carries over between cycles so that, with at least two different items, a new cycle never starts
+ * with the item that ended the previous one. Assigning Source or calling Reload restarts the cycle, and
+ * Clear, or an empty source, makes Next return default until a new source is set.
  */
 using System.Collections.Generic;
 
@@ -60,7 +60,7 @@ namespace EvtaDor.Collections
 
         public T Next()
         {
-            if (source == null)
+            if (source == null || (source.Count == 0 && actual.Count == 0))
             {
                 return default(T);
             }
@@ -71,9 +71,9 @@ namespace EvtaDor.Collections
             }
             T t = actual[random.Next(actual.Count)];
             // Example: source A,B,C with a cycle that picked C,A,B; the refill holds A,B,C and the
-            // draw repeats until it is not B. With one item the check is skipped, so that item
-            // repeats.
-            while (source.Count > 1 && t.Equals(last))
+            // draw repeats until it is not B. When every item left equals the last pick (one item,
+            // or the same value twice) the check is skipped, so that item repeats.
+            while (t.Equals(last) && actual.Exists(x => !x.Equals(last)))
             {
                 t = actual[random.Next(actual.Count)];
             }

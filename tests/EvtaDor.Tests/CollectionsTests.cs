@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using EvtaDor.Collections;
 using Xunit;
 
@@ -61,6 +62,18 @@ namespace EvtaDor.Tests
 
             r.Clear();
             Assert.False(r.IsReady);
+            Assert.Equal(0, r.Next());
+        }
+
+        [Fact]
+        public void RandomCollectionWithARepeatedValueKeepsGoingAndEmptySourceGivesDefault()
+        {
+            var r = new RandomCollection<int> { Source = new List<int> { 1, 1, 2 } };
+            var walk = Task.Run(() => Enumerable.Range(0, 6).Select(_ => r.Next()).OrderBy(i => i).ToList());
+            Assert.True(walk.Wait(5000));
+            Assert.Equal(new[] { 1, 1, 1, 1, 2, 2 }, walk.Result);
+
+            r.Source = new List<int>();
             Assert.Equal(0, r.Next());
         }
     }
