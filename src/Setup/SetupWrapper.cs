@@ -121,6 +121,9 @@ namespace EvtaDor.Setup
 				case SpecialDirs.EnumLocationType.InPath:
 					if (!string.IsNullOrWhiteSpace(InPath)) dir = InPath;
 					break;
+				case SpecialDirs.EnumLocationType.LocationExe:
+					dir = SpecialDirs.GetDirectory(SpecialDirs.EnumLocationType.StartUpExe);
+					break;
 				case SpecialDirs.EnumLocationType.StartUpExe:
 				case SpecialDirs.EnumLocationType.ActualUserApplicationData:
 				case SpecialDirs.EnumLocationType.AllUsersApplicationData:

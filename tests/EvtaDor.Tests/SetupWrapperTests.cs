@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using EvtaDor.DirsAndFiles;
 using EvtaDor.Setup;
@@ -5,6 +6,8 @@ using Xunit;
 
 namespace EvtaDor.Tests
 {
+    // One case changes the working folder, so the class runs with the environment-changing tests, alone
+    [Collection("Environment")]
     public class SetupWrapperTests
     {
         public class Settings
@@ -27,6 +30,25 @@ namespace EvtaDor.Tests
             Assert.Equal("saved", loaded.Items.Name);
             Assert.Equal(7, loaded.Items.Count);
             Assert.True(File.Exists(Path.Combine(dir, "sub", "Setup.xml")));
+        }
+
+        [Fact]
+        public void DefaultLocationIsTheExecutableFolderNotTheWorkingFolder()
+        {
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(TestDirs.NewTemp());
+            try
+            {
+                var setup = new SetupWrapper<Settings> { FileName = "Setup-" + Guid.NewGuid().ToString("N") };
+                setup.Save();
+                string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, setup.FileName + ".xml");
+                Assert.True(File.Exists(file));
+                File.Delete(file);
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(cwd);
+            }
         }
 
         static SetupWrapper<Settings> NewSetup(string dir)
