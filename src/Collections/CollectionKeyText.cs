@@ -74,6 +74,11 @@ namespace EvtaDor.Collections
                     {
                         if (extraLine != null)
                         {
+                            // Like a comment line, it closes the open entry and stores its text.
+                            if (key != string.Empty)
+                            {
+                                keyToText[key] = text.ToString();
+                            }
                             var kat = extraLine(line);
                             // A null result stores nothing, but the line is still consumed.
                             if (kat != null)
@@ -87,15 +92,16 @@ namespace EvtaDor.Collections
                     }
                 }
 
-                // A comment or a new key line closes the open entry and stores its collected text.
+                // A comment or a new key line closes the open entry and stores its collected text;
+                // text collected with no entry open is dropped.
                 if (line.StartsWith(LineStartComment) || line.StartsWith(LineStartKeyValue))
                 {
                     if (key != string.Empty)
                     {
                         keyToText[key] = text.ToString();
                         key = string.Empty;
-                        text.Clear();
                     }
+                    text.Clear();
                 }
 
                 if (!line.StartsWith(LineStartComment))
