@@ -156,7 +156,9 @@ namespace EvtaDor.Profile
             {
             // Test na platny nazev profilu
 
-            if (string.IsNullOrWhiteSpace(name))
+            // The name must also give one folder inside the base folder: no separators, no
+            // characters a file name cannot hold, and not only dots.
+            if (string.IsNullOrWhiteSpace(name) || name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || name.Trim('.', ' ').Length == 0)
                 {
                 MessageBox.Show("Neni platny nazev profilu!", "Novy profil");
                 return;
@@ -170,13 +172,13 @@ namespace EvtaDor.Profile
                 Note = note
                 };
             // The folder name is the name without diacritics and spaces; "Můj Profil" becomes
-            // "MujProfil", so names differing only by these clash.
+            // "MujProfil", so names differing only by these or by letter case clash.
             oneProfileSetupNew.DirName = EvtaDor.Others.Cestina01.RemoveDiacritism(name);
             oneProfileSetupNew.DirName = Regex.Replace(oneProfileSetupNew.DirName, " ", "");
 
             // Kontrola, ze profil neexistuje
 
-            if (profiles.Find((item) => { return item.DirName == oneProfileSetupNew.DirName; }) != null)
+            if (profiles.Find((item) => { return string.Equals(item.DirName, oneProfileSetupNew.DirName, StringComparison.OrdinalIgnoreCase); }) != null)
                 {
                 MessageBox.Show("Profil s timto nazvem jiz existuje!", "Novy profil");
                 return;
@@ -280,16 +282,16 @@ namespace EvtaDor.Profile
                     profileOne = EvtaDor.Xml.XmlSerialization.XmlFileToClass<OneProfileSetup>(item, OneProfileSetupFileName);
                     }
                 // A default folder without a setup file is skipped here and added once below.
-                if (profileOne == null && Path.GetFileNameWithoutExtension(item) != Default)
+                if (profileOne == null && Path.GetFileName(item) != Default)
                     {
                     profileOne = new OneProfileSetup()
                         {
-                        Name = Path.GetFileNameWithoutExtension(item)
+                        Name = Path.GetFileName(item)
                         };
                     }
                 if (profileOne != null)
                     {
-                    profileOne.DirName = Path.GetFileNameWithoutExtension(item);
+                    profileOne.DirName = Path.GetFileName(item);
                     profiles.Add(profileOne);
                     }
                 }
