@@ -116,10 +116,10 @@ namespace EvtaDor
                 StringBuilder sb = new StringBuilder();
                 if (format.HasFlag(EnumTimeSpanFormat._Hour))
                 {
-                    // Hours is the hours component only, so a span over one day loses whole days;
-                    // likewise Minutes drops hours when _Hour is absent, e.g. 1:05:30 as MMmSSs
-                    // gives "05m30".
-                    sb.Append(timeSpan.Hours.ToString("D2"));
+                    // The first unit written holds the whole span: days count into the hours, and
+                    // without _Hour hours count into the minutes, e.g. 1:05:30 as MMmSSs gives
+                    // "65m30s".
+                    sb.Append(((int)timeSpan.TotalHours).ToString("D2"));
                 }
 
                 if (format.HasFlag(EnumTimeSpanFormat._Minut))
@@ -133,7 +133,7 @@ namespace EvtaDor
                         else sb.Append(".");
                     }
 
-                    sb.Append(timeSpan.Minutes.ToString("D2"));
+                    sb.Append((format.HasFlag(EnumTimeSpanFormat._Hour) ? timeSpan.Minutes : (int)timeSpan.TotalMinutes).ToString("D2"));
 
                 }
 
@@ -162,6 +162,12 @@ namespace EvtaDor
                     }
 
                     sb.Append(timeSpan.Milliseconds.ToString("D3"));
+                }
+                else if (format.HasFlag(EnumTimeSpanFormat._Chars))
+                {
+                    // With _Chars the letter of the last unit closes the text, e.g. "01h05m";
+                    // milliseconds have none.
+                    sb.Append(format.HasFlag(EnumTimeSpanFormat._Sec) ? "s" : format.HasFlag(EnumTimeSpanFormat._Minut) ? "m" : "h");
                 }
 
                 return sb.ToString();

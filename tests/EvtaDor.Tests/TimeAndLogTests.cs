@@ -31,7 +31,10 @@ namespace EvtaDor.Tests
             Assert.Equal("01.05.30", TimeUtil01.TimeSpanToString(span, S.HHoMMoSS));
             Assert.Equal("01h05m30s250", TimeUtil01.TimeSpanToString(span, S.HHhMMmSSsLLL));
             Assert.Equal("01:05:30.250", TimeUtil01.TimeSpanToString(span, S.HHiMMiSSoLLL));
-            Assert.Equal("05.30", TimeUtil01.TimeSpanToString(span, S.MMoSS));
+            Assert.Equal("65.30", TimeUtil01.TimeSpanToString(span, S.MMoSS));
+            Assert.Equal("01h05m", TimeUtil01.TimeSpanToString(span, S.HHhMMm));
+            Assert.Equal("65m30s", TimeUtil01.TimeSpanToString(span, S.MMmSSs));
+            Assert.Equal("49:05", TimeUtil01.TimeSpanToString(span.Add(TimeSpan.FromDays(2)), S.HHiMM));
         }
 
         static LogType01 Log(string dir, LogType01.EnumParams p, int perFile = 0, int forMark = 0)
