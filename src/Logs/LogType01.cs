@@ -34,6 +34,7 @@ namespace EvtaDor.Logs
                     System.IO.Directory.CreateDirectory(this.dirName);
                 }
 
+                this.sw?.Close();
                 this.sw = null;
                 this.fileName = string.Empty; // důležité pro Item in one Files 
                 this.fileNumber = 0; // důležité pro Item in one Files 
@@ -56,11 +57,11 @@ namespace EvtaDor.Logs
                     this.sw.Close();
                     this.sw = null;
                 }
-            }
 
-            // IsActive is cleared outside the lock, so a Write already inside the lock can reopen
-            // the file after Stop.
-            this.IsActive = false;
+                // Cleared inside the lock, and Write checks it there, so no Write reopens the file
+                // after Stop.
+                this.IsActive = false;
+            }
         }
 
         public string DirName { get; set; }
@@ -105,11 +106,11 @@ namespace EvtaDor.Logs
 
         public void Write(string text)
         {
-            if (!IsActive)
-                return;
-
             lock (this.locObject)
             {
+                if (!IsActive)
+                    return;
+
                 // An empty name means a new file is due: at the first Write or after the item
                 // limit was reached.
                 if (string.IsNullOrWhiteSpace(this.fileName))
