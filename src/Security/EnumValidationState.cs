@@ -30,13 +30,9 @@ namespace EvtaDor.Security
         ErrSrvInPsw             = 0x0006,           // 1. Password
         [Description(Name = "Server(Akce)")]
         ErrSrvAction            = 0x0007,           // 2. Fail in validation action
-        /// <summary>
-        /// ErrSrvXmlInSign and ErrSrvXmlInContent share the name "Server(InPodpis)", so a lookup by
-        /// text always returns ErrSrvXmlInSign, the first one.
-        /// </summary>
         [Description(Name = "Server(InPodpis)")]
         ErrSrvXmlInSign         = 0x0008,           // 3. SignIn
-        [Description(Name = "Server(InPodpis)")]
+        [Description(Name = "Server(InObsah)")]
         ErrSrvXmlInContent      = 0x0009,           // 4. Fail in SignOut
         [Description(Name = "Server(InStatus)")]
         ErrSrvXmlInState        = 0x000a,           // 5. Result

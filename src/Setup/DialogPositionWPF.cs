@@ -28,7 +28,7 @@ namespace EvtaDor.Setup
 		{
 			if (window == null) return;
 
-			if (posX != 0 && posY != 0 && sizeX != 0 && sizeY != 0)
+			if (sizeX != 0 && sizeY != 0)
 			{
 				window.Left = posX;
 				window.Top = posY;
