@@ -2,7 +2,8 @@
  * Sends a set of key-value pairs as a URL-encoded form POST to one script address, built from a
  * base address, a folder and a script name. Callers fill the pairs with ValuesOutSet, after
  * ValuesOutClear, then call Action. Action writes the body, reads the reply as text or bytes, and
- * hands the result to a delegate, or hands it null on any reply failure.
+ * hands the result to a delegate, or hands it null when the server cannot be reached or the reply
+ * fails.
  */
 using System;
 using System.Linq;
@@ -84,12 +85,24 @@ namespace EvtaDor.Server
             ASRequest.BeginGetRequestStream(asyncResultStream =>
             {
                 var req = asyncResultStream.AsyncState as HttpWebRequest;
-                // The body must be written and the stream closed before the response is requested.
-                var streamWriter = new StreamWriter(req.EndGetRequestStream(asyncResultStream));
+                try
+                {
+                    // The body must be written and the stream closed before the response is requested.
+                    var streamWriter = new StreamWriter(req.EndGetRequestStream(asyncResultStream));
 
                                 streamWriter.Write(sb.ToString());
                                 streamWriter.Flush();
                                 streamWriter.Close();
+                }
+                catch
+                {
+                    // A refused or unreachable server reaches the delegate as a null result too.
+                    if (delegateOnResponseDone != null)
+                    {
+                        delegateOnResponseDone(null);
+                    }
+                    return;
+                }
                                 
                                 // The response is read in a completion callback, so the delegate
                                 // runs on a background thread and not on the caller's.

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using EvtaDor.FileStorage;
 using Xunit;
@@ -54,6 +56,21 @@ namespace EvtaDor.Tests
                 Assert.False(File.Exists(Path.Combine(srv.Root, "data", "e.txt")));
                 Assert.Null(await Done(wrong.LoadFileAsText("data", "d.txt")));
             }
+        }
+
+        [Fact]
+        public async Task UnreachableServerGivesNull()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();                                   // nothing listens on the port now
+            var post = new Server.HttpWebServerPOST("http://127.0.0.1:" + port + "/", "cgi", "files.php");
+            var reply = new TaskCompletionSource<object>();
+
+            post.Action(Server.HttpWebServerPOST.EnumDataType.Text, data => reply.SetResult(data));
+
+            Assert.Null(await Done(reply.Task));
         }
     }
 }
