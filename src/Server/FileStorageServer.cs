@@ -44,7 +44,7 @@ namespace EvtaDor.Server
 
 			FileStoreAsText(path, name, data, delegate (EnumStatus statusOut, object tagOut)               
             {                                                                                                   
-                task.SetResult(123); // Just not null                                                                       
+                task.SetResult(statusOut == EnumStatus.OK ? 123 : (int)statusOut); // 123 just not null, a failure gives its EnumStatus value
             }, null, apend, paramsOthers);
 
 			return task.Task;

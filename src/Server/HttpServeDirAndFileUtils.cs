@@ -107,7 +107,7 @@ namespace EvtaDor.Server
 
         /// <summary>
         /// An array with entries gives OK. A null or empty array gives Failed with that value. A
-        /// non-null result that is not a string array gives null data but keeps OK.
+        /// non-null result that is not a string array gives null data and Failed.
         /// </summary>
         void GetFilesOrDirectories(bool directories, string path, string pattern, DoneStringArray done = null, object tag = null)
         {
@@ -126,6 +126,11 @@ namespace EvtaDor.Server
                         {
                             statusOut = EnumStatus.Failed;
                         }
+                    }
+                    else
+                    {
+                        // The raw reply of a listing the server refused (DoneERR) or left empty
+                        statusOut = EnumStatus.Failed;
                     }
 
                 }
@@ -191,7 +196,7 @@ namespace EvtaDor.Server
         {
             int items = filesPathsNames.Length;
 
-            for (int i = 0; i < items; i++)
+            for (int i = 0; i < filesPathsNames.Length; i++)
             {
                 FileLoadAsText(GetFilePath(filesPathsNames[i]), GetFileName(filesPathsNames[i]), new DoneString((statusOut, dataOut, tagOut) => 
                 {
@@ -200,10 +205,11 @@ namespace EvtaDor.Server
                         done(statusOut, dataOut, tagOut);
                     }
 
-                    // items is shared by every callback and counts down to zero, so doneAll runs
+                    // items is shared by every callback and counts down to zero (atomically, as
+                    // replies may arrive on several threads at once), so doneAll runs
                     // once, after the last reply, and always with OK whatever each file returned.
                     // With an empty array no request starts, so doneAll is never called.
-                    if (--items == 0)
+                    if (System.Threading.Interlocked.Decrement(ref items) == 0)
                     {
                         if (doneAll != null)
                         {
@@ -249,10 +255,8 @@ namespace EvtaDor.Server
                 {
                     try
                     {
-                        // Every backslash is removed from the text before parsing. Any exception
-                        // during parsing gives a null object and Failed.
-                        dataTemp = new StringBuilder(dataTemp).Replace("\\", "").ToString();
-
+                        // The text is parsed as stored. Any exception during parsing gives a null
+                        // object and Failed.
                         t = XmlSerialization.XmlStringToClass<T>(dataTemp);
                     }
                     catch
@@ -279,7 +283,7 @@ namespace EvtaDor.Server
         {
             int items = names.Length;
 
-            for (int i = 0; i < items; i++)
+            for (int i = 0; i < names.Length; i++)
             {
                 FileLoadAsXmlToObject<T>(path, names[i], new DoneParam<T>((statusOut, dataOut, tagOut) =>
                 {
@@ -288,7 +292,7 @@ namespace EvtaDor.Server
                         done(statusOut, dataOut, tagOut);
                     }
 
-                    if (--items == 0)
+                    if (System.Threading.Interlocked.Decrement(ref items) == 0)
                     {
                         if (doneAll != null)
                         {
@@ -609,8 +613,8 @@ namespace EvtaDor.Server
         }
 
         /// <summary>
-        /// Takes everything after the last '/': "a/b/c.txt" gives "c.txt". A name with no '/' gives
-        /// an empty string, not the whole name.
+        /// Takes everything after the last '/': "a/b/c.txt" gives "c.txt". A name with no '/' is
+        /// the whole name.
         /// </summary>
         string GetFileName(string filePathName)
         {
@@ -618,7 +622,7 @@ namespace EvtaDor.Server
 
             if (index < 0)
             {
-                return string.Empty;
+                return filePathName;
             }
 
             return filePathName.Substring(index + 1);

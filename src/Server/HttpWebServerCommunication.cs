@@ -64,47 +64,68 @@ namespace EvtaDor.Server
 			{
 				HttpWebRequest httpRequest_out = (HttpWebRequest)asyncResultStream.AsyncState;
 
-				//Fetch the requestStream for out current request
-				Stream requestStream = httpRequest_out.EndGetRequestStream(asyncResultStream);
+				try
+				{
+					//Fetch the requestStream for out current request
+					Stream requestStream = httpRequest_out.EndGetRequestStream(asyncResultStream);
 
-				//Write the packedData into the requestStream we got
-				StreamWriter streamWriter = new StreamWriter(requestStream);
-				streamWriter.Write(sb.ToString());
-				streamWriter.Flush();
-				streamWriter.Close();
+					//Write the packedData into the requestStream we got
+					StreamWriter streamWriter = new StreamWriter(requestStream);
+					streamWriter.Write(sb.ToString());
+					streamWriter.Flush();
+					streamWriter.Close();
+				}
+				catch
+				{
+					// An unreachable server gives null data, handed on as a reply is below
+					if (delegateOnResponseDone != null)
+					{
+						if (!EventOnUIDispatcher) delegateOnResponseDone(null, tag);
+						else Application.Current.Dispatcher.BeginInvoke(new Action(() => delegateOnResponseDone(null, tag)));
+					}
+					return;
+				}
 
 
 				// ---------------- Receive -------------------------------------
 				//Now start fetching the response having fed the requestStream
 				httpRequest_out.BeginGetResponse((asyncResultResponse) =>
 				{
-					//Get the web response
-					HttpWebResponse httpResponse = (HttpWebResponse)((HttpWebRequest)asyncResultResponse.AsyncState).EndGetResponse(asyncResultResponse);
-
-					//Fetch the response stream
-					Stream responseStream = httpResponse.GetResponseStream();
-
 					// Note that the result can be data as byte or text. For the texnt is used e.g. java script located in strings 
+					// An error status or a failed read gives null data
 					object data = null;
 
-					//Now read the response from the responseStream
-					switch (dataType)
+					try
 					{
-						case EnumDataType.Text:
-							using (StreamReader streamReader = new StreamReader(responseStream))
-							{
-								data = streamReader.ReadToEnd();
-							}
-							break;
+						//Get the web response
+						HttpWebResponse httpResponse = (HttpWebResponse)((HttpWebRequest)asyncResultResponse.AsyncState).EndGetResponse(asyncResultResponse);
 
-						case EnumDataType.Binary:
-							using (MemoryStream ms = new MemoryStream())
-							{
-								responseStream.CopyTo(ms);
-								responseStream.Close();
-								data = ms.ToArray();
-							}
-							break;
+						//Fetch the response stream
+						Stream responseStream = httpResponse.GetResponseStream();
+
+						//Now read the response from the responseStream
+						switch (dataType)
+						{
+							case EnumDataType.Text:
+								using (StreamReader streamReader = new StreamReader(responseStream))
+								{
+									data = streamReader.ReadToEnd();
+								}
+								break;
+
+							case EnumDataType.Binary:
+								using (MemoryStream ms = new MemoryStream())
+								{
+									responseStream.CopyTo(ms);
+									responseStream.Close();
+									data = ms.ToArray();
+								}
+								break;
+						}
+					}
+					catch
+					{
+						data = null;
 					}
 
 					// Done 
