@@ -67,7 +67,7 @@ namespace EvtaDor.Security
         {
           Int32 from = xmlInStr.IndexOf("(") + 1;
           Int32 til = xmlInStr.IndexOf(")", from);
-          String ErrStr = til < 0 ? string.Empty : xmlInStr.Substring(from, til - from);
+          String ErrStr = xmlInStr.Substring(from, til - from);
           throw new ServSecErrException() { ErrStr = ErrStr };
         }
         else if (xmlInStr.EndsWith("DoneOK"))
