@@ -131,7 +131,7 @@ namespace EvtaDor.Sockets
 		TextWriter			textWriter;
 		Stream              objectStream;
 
-		IFormatter			iFormatter = new BinaryFormatter();
+		IFormatter			iFormatter = new BinaryFormatter { Binder = new SocketObjectBinder() };
 
 		bool receiveServerStop = false;	// True for stop server receiving loop.
 		bool receiveClientStop = false;	// True for stop client receiving loop.
@@ -257,6 +257,8 @@ namespace EvtaDor.Sockets
 
 				var isClientConnected = tcpClient.Connected;
 
+				ClientSocketOpen();
+
 				if (receiveByEvent)
 				{
 					receiveClientStop = false;
@@ -264,10 +266,6 @@ namespace EvtaDor.Sockets
 					receiveThread = new Thread(new ThreadStart(ReceiveClient));
 					receiveThread.IsBackground = true;
 					receiveThread.Start();
-				}
-				else
-				{
-					ClientSocketOpen();
 				}
 
 				sotketConnectType = EnumSocketConnentType.Client;
@@ -395,6 +393,7 @@ namespace EvtaDor.Sockets
 				try
 				{
 					tcpClient = tcpListener.AcceptTcpClient();
+					ClientSocketOpen();
 
 					ReceiveClient();
 				}
@@ -412,8 +411,6 @@ namespace EvtaDor.Sockets
 		{
 			// Make always Englis string e.g. comma instead point
 			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-us");
-
-			ClientSocketOpen();
 
 			if (delegateClientConnect != null)  // Only one
 			{
@@ -444,7 +441,9 @@ namespace EvtaDor.Sockets
 
 						case EnumDataMode.BinaryField:
 							bytes = binaryReader.ReadBytes(binaryFieldLength);
-							if (delegateReceiveBinaryField != null) delegateReceiveBinaryField(this, bytes);
+							if (bytes.Length == 0) receiveClientStop = true;
+
+							if (bytes.Length != 0 && delegateReceiveBinaryField != null) delegateReceiveBinaryField(this, bytes);
 							break;
 
 						case EnumDataMode.Char:
@@ -507,10 +506,10 @@ namespace EvtaDor.Sockets
 		//==========================
 		public bool Send(byte[] values)
 		{
-			return Send(values, (ushort)values.Length);
+			return Send(values, values.Length);
 		}
 		//==========================
-		public bool Send(byte[] values, ushort length)
+		public bool Send(byte[] values, int length)
 		{
 			if (binaryWriter == null)
 			{
@@ -553,6 +552,7 @@ namespace EvtaDor.Sockets
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.ToString());
+				return false;
 			}
 
 			return true;
@@ -570,7 +570,7 @@ namespace EvtaDor.Sockets
 
 			try
 			{
-				bytesRead = binaryReader.Read(readData, 0, tcpClient.Available);
+				bytesRead = binaryReader.Read(readData, 0, System.Math.Min(readData.Length, tcpClient.Available));
 			}
 			catch (SocketException eof)
 			{

@@ -97,7 +97,7 @@ namespace EvtaDor.SocketsV02
         protected Thread clientReceiveThread;
         protected bool clientReceiveStop;
         protected int binaryFieldLength = 2;
-        protected IFormatter iFormatter = new BinaryFormatter();
+        protected IFormatter iFormatter = new BinaryFormatter { Binder = new Sockets.SocketObjectBinder() };
 
         public ClientBaseClass()
             {
@@ -113,9 +113,10 @@ namespace EvtaDor.SocketsV02
         public void ReceiveStop()
             {
             clientReceiveStop = true;
-            if (Client != null && Client.Connected)
+            TcpClient client = Client;
+            if (client != null && client.Connected)
                 {
-                Client.Close();
+                client.Close();
                 clientReceiveThread.Join(); // bez tohoto radku (join) se zastavuje jen po "silene" cinosti
                 clientReceiveThread = null;
                 }
@@ -216,7 +217,9 @@ namespace EvtaDor.SocketsV02
                             break;
                         case EnumDataMode.BinaryField:
                             dataBinaryField = binaryReader.ReadBytes(binaryFieldLength);
-                            if (delegateClientReceiveBinaryField != null)
+                            if (dataBinaryField.Length == 0)
+                                clientReceiveStop = true;
+                            else if (delegateClientReceiveBinaryField != null)
                                 delegateClientReceiveBinaryField(this, dataBinaryField);
                             break;
                         case EnumDataMode.Char:
@@ -279,9 +282,9 @@ namespace EvtaDor.SocketsV02
             }
         public bool Send(byte[] values)
             {
-            return Send(values, (UInt16)values.Length);
+            return Send(values, values.Length);
             }
-        public bool Send(byte[] values, UInt16 length)
+        public bool Send(byte[] values, int length)
             {
             if (binaryWriter == null)
                 return false;
@@ -317,6 +320,7 @@ namespace EvtaDor.SocketsV02
             catch (Exception xe)
                 {
                 MessageBox.Show(xe.ToString());
+                return false;
                 }
             return true;
             }

@@ -126,6 +126,8 @@ namespace EvtaDor.SocketsV02
         public void Start()
             {
             serverReceiveStop = false;
+            tcpListener = new TcpListener(IPAddress.Parse(Address), Port);
+            tcpListener.Start();
             serverReceiveThread = new Thread(ServerReceiveThread);
             serverReceiveThread.IsBackground = true;
             serverReceiveThread.Start();
@@ -139,9 +141,13 @@ namespace EvtaDor.SocketsV02
             tcpListener.Stop();
 
             serverReceiveThread.Join();
-            while (clients.Count > 0)
+            while (ClientsCount > 0)
                 {
-                clients[clients.Count - 1].ReceiveStop();
+                SocketClientServer client;
+                lock (clients)
+                    client = clients.Count > 0 ? clients[clients.Count - 1] : null;
+                if (client != null)
+                    client.ReceiveStop();
                 }
             clients.Clear();
             IsConnected = false;
@@ -149,8 +155,6 @@ namespace EvtaDor.SocketsV02
         private void ServerReceiveThread()
             {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-us");
-            tcpListener = new TcpListener(IPAddress.Parse(Address), Port);
-            tcpListener.Start();
             TcpClient tcpClient = null;
             while (!serverReceiveStop)
                 {

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 using EvtaDor.Sockets;
@@ -101,10 +104,13 @@ namespace EvtaDor.Tests
             {
                 var objects = new BlockingCollection<object>(); // got still gets the line end of Char
                 client.OnReceiveObject += (p, v) => objects.Add(v);
+                client.OnClientException += (p, e) => objects.Add(e);
                 Assert.True(server.Send((object)new Payload { Text = "x", Number = 42 }));
                 var payload = Assert.IsType<Payload>(Take(objects));
                 Assert.Equal("x", payload.Text);
                 Assert.Equal(42, payload.Number);
+                Assert.True(server.Send((object)new Version(1, 2))); // a framework type is not taken in
+                Assert.IsType<SerializationException>(Take(objects));
             });
         }
 
@@ -125,6 +131,61 @@ namespace EvtaDor.Tests
             }, clientByEvent: false);
 
             Assert.False(new SocketUniversal01().ConnectAsClient("127.0.0.1", FreePort()));
+        }
+
+        [Fact]
+        public void BinaryFieldEndsOnPeerCloseAndLongSendArrivesWhole()
+        {
+            var got = new BlockingCollection<object>();
+            Connected(Mode.BinaryField, (server, client) =>
+            {
+                server.OnReceiveBinaryField += (p, v) => got.Add(v);
+                server.OnClientDisConnect += p => got.Add("gone");
+                Assert.True(client.Send(new byte[] { 1, 2 }));
+                Assert.Equal(new byte[] { 1, 2 }, Take(got));
+                client.DisConnectAsClient();
+                Assert.Equal("gone", Take(got)); // and no empty fields
+            });
+            Connected(Mode.Binary, (server, client) =>
+            {
+                var all = new CountdownEvent(70000);
+                server.OnReceiveBinary += (p, v) => all.Signal();
+                Assert.True(client.Send(new byte[70000]));
+                Assert.True(all.Wait(5000)); // not only what is over 65536
+            });
+        }
+
+        [Fact]
+        public void SendRightAfterConnectAndReadIntoSmallerBuffer()
+        {
+            var server = new SocketUniversal01(Mode.String);
+            var client = new SocketUniversal01(Mode.String);
+            var got = new BlockingCollection<string>();
+            server.OnReceiveString += (p, v) => got.Add(v);
+            int port = FreePort();
+            Assert.True(server.ConnectAsServer("127.0.0.1", port));
+            try
+            {
+                Assert.True(client.ConnectAsClient("127.0.0.1", port));
+                Assert.True(client.Send("at once")); // before the client's receive thread has started
+                Assert.Equal("at once", Take(got));
+            }
+            finally
+            {
+                client.DisConnectAsClient();
+                server.DisConnectAsServer();
+            }
+
+            Connected(Mode.Binary, (server2, client2) =>
+            {
+                Assert.True(server2.Send(new byte[] { 1, 2, 3, 4 }));
+                var buffer = new byte[2];
+                var bytes = new List<byte>();
+                // a task, as a failed Read shows a message box
+                var reading = Task.Run(() => { while (bytes.Count < 4) bytes.AddRange(buffer.Take(client2.Read(ref buffer))); });
+                Assert.True(reading.Wait(5000));
+                Assert.Equal(new byte[] { 1, 2, 3, 4 }, bytes);
+            }, clientByEvent: false);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Net;
+using System.Net.Sockets;
 using System.Runtime.Serialization;
 using System.Threading;
 using EvtaDor.SocketsV02;
@@ -11,7 +12,7 @@ namespace EvtaDor.Tests
 {
     public class SocketsV02Tests
     {
-        // Connects a client once the server's listener (started on its own thread) takes it
+        // Connects a client once the server's listener takes it
         static SocketClient Connect(int port, EnumDataMode mode, BlockingCollection<object> got)
         {
             var client = new SocketClient { Address = "127.0.0.1", Port = port, DataMode = mode };
@@ -111,6 +112,9 @@ namespace EvtaDor.Tests
                 objects = Connect(server.Port, EnumDataMode.Object, new BlockingCollection<object>());
                 Assert.True(objects.Send((object)new Payload { Text = "obj", Number = 1 }));
                 Assert.Equal("obj", Assert.IsType<Payload>(Take(got)).Text);
+                Assert.True(objects.Send((object)new Version(1, 2))); // a framework type is not taken in
+                Assert.IsType<SerializationException>(Take(got));
+                Assert.Equal("gone", Take(got));
 
                 // a stream header (record 0, 16 bytes) and then no valid record: the server's client fails, the server tells
                 junk = Connect(server.Port, EnumDataMode.Binary, new BlockingCollection<object>());
@@ -125,6 +129,48 @@ namespace EvtaDor.Tests
                 server.Stop();
                 objects?.DisConnect();
                 junk?.DisConnect();
+            }
+        }
+
+        [Fact]
+        public void StartOnABusyPortThrowsToTheCaller()
+        {
+            var busy = new TcpListener(IPAddress.Loopback, 0);
+            busy.Start();
+            try
+            {
+                var server = new SocketServerMultiClient { Address = "127.0.0.1", Port = ((IPEndPoint)busy.LocalEndpoint).Port };
+                Assert.Throws<SocketException>(() => server.Start()); // not on the server's thread, which ends the process
+                Assert.False(server.IsConnected);
+            }
+            finally
+            {
+                busy.Stop();
+            }
+        }
+
+        [Fact]
+        public void BinaryFieldEndsOnPeerCloseAndLongSendArrivesWhole()
+        {
+            var server = new SocketServerMultiClient { Address = "127.0.0.1", Port = FreePort(), DataMode = EnumDataMode.BinaryField };
+            var got = new BlockingCollection<object>();
+            int bytes = 0;
+            server.OnReceiveBinaryField += (s, c, v) => Interlocked.Add(ref bytes, v.Length);
+            server.OnClientDisConnect += (s, c) => got.Add("gone");
+            server.Start();
+            SocketClient client = null;
+            try
+            {
+                client = Connect(server.Port, EnumDataMode.Binary, new BlockingCollection<object>());
+                Assert.True(client.Send(new byte[70000]));
+                client.DisConnect();
+                Assert.Equal("gone", Take(got)); // the server's client ends on the peer's close
+                Assert.Equal(70000, bytes); // not only what is over 65536
+            }
+            finally
+            {
+                server.Stop();
+                client?.DisConnect();
             }
         }
     }
