@@ -16,7 +16,7 @@ namespace EvtaDor.Tests
     public class SocketUniversal01Tests
     {
         [Serializable]
-        public class Payload { public string Text; public int Number; }
+        public class Payload { public string Text; public int Number; public List<string> Tags; }
 
         internal static int FreePort()
         {
@@ -105,10 +105,11 @@ namespace EvtaDor.Tests
                 var objects = new BlockingCollection<object>(); // got still gets the line end of Char
                 client.OnReceiveObject += (p, v) => objects.Add(v);
                 client.OnClientException += (p, e) => objects.Add(e);
-                Assert.True(server.Send((object)new Payload { Text = "x", Number = 42 }));
+                Assert.True(server.Send((object)new Payload { Text = "x", Number = 42, Tags = new List<string> { "t" } }));
                 var payload = Assert.IsType<Payload>(Take(objects));
                 Assert.Equal("x", payload.Text);
                 Assert.Equal(42, payload.Number);
+                Assert.Equal("t", payload.Tags[0]); // the framework's plain values and generic lists are taken in
                 Assert.True(server.Send((object)new Version(1, 2))); // a framework type is not taken in
                 Assert.IsType<SerializationException>(Take(objects));
             });
