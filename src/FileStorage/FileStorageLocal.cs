@@ -3,9 +3,9 @@
  * directory given to the constructor with Path.Combine. Each operation runs synchronously on the
  * calling thread and returns a Task that is already completed through a TaskCompletionSource, so
  * awaiting it never waits on I/O. Listing methods return null instead of an empty array, and the
- * XML loader turns any failure into null. The store methods swallow write errors, while reads,
- * directory creation and deletes let I/O exceptions escape from the call itself rather than
- * through the task.
+ * XML loader turns any failure into null. The store methods fault their task on a write error,
+ * while reads, directory creation and deletes let I/O exceptions escape from the call itself
+ * rather than through the task.
  */
 using System;
 using System.Collections.Generic;
@@ -55,7 +55,7 @@ namespace EvtaDor.FileStorage
             // The list is created only on the first entry, so a directory without subdirectories
             // leaves it null and the task's result is null, not an empty array.
             List<string> strings = null;
-            foreach (var one in Directory.EnumerateDirectories(Path.Combine(baseAddress, path)))
+            foreach (var one in Directory.EnumerateDirectories(Path.Combine(baseAddress, path), filter))
             {
                 if (strings == null)
                 {
@@ -179,17 +179,16 @@ namespace EvtaDor.FileStorage
             try
             {
                 // Without apend the file is created or overwritten, with it the data is added at
-                // its end; any exception is caught and ignored, so the task completes successfully
-                // even when nothing was written.
+                // its end; any exception is caught and faults the task.
                 using (var stream = new FileStream(Path.Combine(baseAddress, path , name), apend ? FileMode.Append : FileMode.Create))
                 {   stream.Write(data, 0, data.Length);
                 }
             }
-            catch (Exception)
-            {               
+            catch (Exception ex)
+            {   task.SetException(ex);
             }
 
-            task.SetResult(null);
+            task.TrySetResult(null);
             return task.Task;
         }
         public Task StoreFileAsText(string path, string name, string data, bool apend = false, EnumOtherParams parms = EnumOtherParams.None)
@@ -198,15 +197,15 @@ namespace EvtaDor.FileStorage
             try
             {
                 // Text overwrites or, with apend, extends the file in the same way, and failures
-                // are likewise swallowed.
+                // likewise fault the task.
                 if (apend) File.AppendAllText(Path.Combine(baseAddress, path , name), data);
                 else File.WriteAllText(Path.Combine(baseAddress, path , name), data);
             }
-            catch (Exception)
-            {               
+            catch (Exception ex)
+            {   task.SetException(ex);
             }
 
-            task.SetResult(null);
+            task.TrySetResult(null);
             return task.Task;
             
         }
@@ -215,7 +214,7 @@ namespace EvtaDor.FileStorage
             TaskCompletionSource<object> task = new TaskCompletionSource<object>();
 
             // Serialisation runs outside the try, so an exception from ClassToXmlString reaches
-            // the caller while a failing write does not.
+            // the caller while a failing write faults the task.
             string dataX = XmlSerialization.ClassToXmlString<T>(data, XmlSerialization.EnumParams.None);
 
             try
@@ -223,11 +222,11 @@ namespace EvtaDor.FileStorage
                 if (apend) File.AppendAllText(Path.Combine(baseAddress, path, name), dataX);
                 else File.WriteAllText(Path.Combine(baseAddress, path, name), dataX);
             }
-            catch (Exception)
-            {                
+            catch (Exception ex)
+            {   task.SetException(ex);
             }
 
-            task.SetResult(null);
+            task.TrySetResult(null);
             return task.Task;
         }
 
@@ -272,12 +271,12 @@ namespace EvtaDor.FileStorage
         }
         private string GetFileName(string filePathName)
         {
-            // Without a backslash this returns an empty string, not the whole input, so a bare
-            // file name yields an empty name.
+            // Without a backslash the whole input is the name, so a bare file name is read from
+            // the base directory.
             int pos = filePathName.LastIndexOf('\\');
             if (pos < 0)
             {
-                return string.Empty;
+                return filePathName;
             }
             return filePathName.Substring(pos + 1);
         }

@@ -77,8 +77,8 @@ namespace EvtaDor.FileStorage
             // parameter; the string array itself is built inside Action from the newline-separated
             // reply.
             Action(EnumServerAction.ListOfFiles, EnumDataType.Text, path: path, name: filter, delegateOnResponseDoneObject: new DelegateActionDone((outObject) =>
-            {   // result can be null  string[0]
-                task.SetResult((string[])outObject);                
+            {   // result can be null  string[0]; a reply left unsplit (empty list, error) gives null
+                task.SetResult(outObject as string[]);                
             }));
             return task.Task;
         }
@@ -86,8 +86,8 @@ namespace EvtaDor.FileStorage
         {
             TaskCompletionSource<string[]> task = new TaskCompletionSource<string[]>();
             Action(EnumServerAction.ListOfDirectories, EnumDataType.Text, path: path, name: filter, delegateOnResponseDoneObject: new DelegateActionDone((outObject) =>
-            {   // result can be null  string[0]
-                task.SetResult((string[])outObject);                
+            {   // result can be null  string[0]; a reply left unsplit (empty list, error) gives null
+                task.SetResult(outObject as string[]);                
             }));
             return task.Task;
         }
@@ -143,7 +143,7 @@ namespace EvtaDor.FileStorage
             foreach (var file in files)
             {
                 // Each entry is split at its last forward slash, for example cfg/a.txt gives path
-                // cfg and name a.txt; an entry without a slash gets an empty name.
+                // cfg and name a.txt; an entry without a slash is all name, with an empty path.
                 tasks.Add(LoadFileAsText(GetFilePath(file), GetFileName(file)));
             }
             var results = await Task.WhenAll(tasks);
@@ -188,13 +188,14 @@ namespace EvtaDor.FileStorage
         {
             TaskCompletionSource<object> task = new TaskCompletionSource<object>();
             // apend selects FileDataAppend instead of FileDataStore; the task completes with
-            // null as soon as any reply arrives, whatever its marker says.
+            // null on a DoneOK( reply and faults with the reply text on a DoneERR( or no reply.
             Action((!apend ? EnumServerAction.FileDataStore : EnumServerAction.FileDataAppend), EnumDataType.Text, path: path, name: name, data: data,prms:prms, delegateOnResponseDoneObject: new DelegateActionDone((dataOut) =>
             {
                 EnumStatus status = EnumStatus.OK;
                 string dataReturned = (string)dataOut;
                 ExtractStatus(ref dataReturned, ref status);
-                task.SetResult(null);
+                if (status == EnumStatus.OK) task.SetResult(null);
+                else task.SetException(new Exception((string)dataOut));
             }));
             return task.Task;
 
@@ -210,7 +211,8 @@ namespace EvtaDor.FileStorage
                 EnumStatus status = EnumStatus.OK;
                 string dataReturned = (string)dataOut;
                 ExtractStatus(ref dataReturned, ref status);
-                task.SetResult(null);
+                if (status == EnumStatus.OK) task.SetResult(null);
+                else task.SetException(new Exception((string)dataOut));
             }));
             return task.Task;
         }
@@ -365,8 +367,8 @@ namespace EvtaDor.FileStorage
 
         private string GetFilePath(string filePathName)
         {
-            // Server paths use forward slashes, so the split is at the last /; without one both
-            // helpers return an empty string.
+            // Server paths use forward slashes, so the split is at the last /; without one the
+            // path is empty and the name is the whole input.
             int pos = filePathName.LastIndexOf('/');
             if(pos < 0)
             {   return string.Empty;
@@ -378,7 +380,7 @@ namespace EvtaDor.FileStorage
             int pos = filePathName.LastIndexOf('/');
             if (pos < 0)
             {
-                return string.Empty;
+                return filePathName;
             }
             return filePathName.Substring(pos + 1);           
         }

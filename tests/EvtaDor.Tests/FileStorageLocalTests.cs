@@ -30,7 +30,8 @@ namespace EvtaDor.Tests
             Assert.Equal("text ž", await fs.LoadFileAsText("cfg", "a.txt"));
             Assert.Equal(bytes, await fs.LoadFileAsBinary("cfg", "b.bin"));
             Assert.Equal(3, (await fs.LoadFileAsXmlClass<Item>("cfg", "c.xml")).Count);
-            Assert.Equal(new[] { "text ž" }, await fs.LoadFilesAsText(new[] { "cfg\\a.txt" }));
+            await fs.StoreFileAsText("", "top.txt", "top");
+            Assert.Equal(new[] { "text ž", "top" }, await fs.LoadFilesAsText(new[] { "cfg\\a.txt", "top.txt" }));
             Assert.Equal(new[] { "c.xml" }, await fs.GetFileNames("cfg", "*.xml"));
             Assert.Equal(new[] { "cfg" }, await fs.GetDirNames("", "*"));
             Assert.Null(await fs.LoadFileAsXmlClass<Item>("cfg", "missing.xml"));
@@ -42,6 +43,11 @@ namespace EvtaDor.Tests
             Assert.Equal(2 * bytes.Length, (await fs.LoadFileAsBinary("cfg", "b.bin")).Length);
             await fs.StoreFileAsBinary("cfg", "b.bin", bytes);
             Assert.Equal(bytes, await fs.LoadFileAsBinary("cfg", "b.bin"));
+
+            // A write into a missing folder faults the task
+            await Assert.ThrowsAsync<DirectoryNotFoundException>(() => fs.StoreFileAsText("none", "a.txt", "x"));
+            await Assert.ThrowsAsync<DirectoryNotFoundException>(() => fs.StoreFileAsBinary("none", "b.bin", bytes));
+            await Assert.ThrowsAsync<DirectoryNotFoundException>(() => fs.StoreFileAsXmlClass("none", "c.xml", new Item()));
 
             await fs.DeleteFile("cfg", "a.txt");
             Assert.False(File.Exists(Path.Combine(dir, "cfg", "a.txt")));

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Threading.Tasks;
 using EvtaDor.FileStorage;
@@ -35,6 +36,8 @@ namespace EvtaDor.Tests
                 await Done(fs.StoreFileAsText("data", "d.txt", "x"));
                 Assert.Equal(new[] { "c.xml" }, await Done(fs.GetFileNames("data", "*.xml")));
                 Assert.Equal(new[] { "sub" }, await Done(fs.GetDirNames("data", "*")));
+                await Done(fs.StoreFileAsText("", "top.txt", "top"));
+                Assert.Equal(new[] { "top", "x" }, await Done(fs.LoadFilesAsText(new[] { "top.txt", "data/d.txt" })));
 
                 File.WriteAllBytes(Path.Combine(srv.Root, "data", "b.bin"), bytes);
                 Assert.Equal(new[] { bytes, bytes }, await Done(fs.LoadFilesAsBinary("data", new[] { "b.bin", "b.bin" })));
@@ -50,7 +53,11 @@ namespace EvtaDor.Tests
                 Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d$", await Done(fs.ActionSpecial(EnumServerAction.GetDateTime)));
 
                 var wrong = new FileStorageServer(srv.Url, "cgi", "files.php") { Pswd = "wrong" };
-                await Done(wrong.StoreFileAsText("data", "e.txt", "x"));
+                Task refused = wrong.StoreFileAsText("data", "e.txt", "x"), refusedXml = wrong.StoreFileAsXmlClass("data", "e.xml", new FileStorageLocalTests.Item());
+                await Done(refused);
+                await Done(refusedXml);
+                Assert.Equal("DoneERR(Password)", (await Assert.ThrowsAsync<Exception>(() => refused)).Message);
+                Assert.Equal("DoneERR(Password)", (await Assert.ThrowsAsync<Exception>(() => refusedXml)).Message);
                 Assert.False(File.Exists(Path.Combine(srv.Root, "data", "e.txt")));
                 Assert.Null(await Done(wrong.LoadFileAsText("data", "d.txt")));
             }
