@@ -213,12 +213,13 @@ namespace EvtaDor.FileStorage
         {
             TaskCompletionSource<object> task = new TaskCompletionSource<object>();
 
-            // Serialisation runs outside the try, so an exception from ClassToXmlString reaches
-            // the caller while a failing write faults the task.
+            // A failed serialisation gives an empty string, which faults the task like a failing
+            // write.
             string dataX = XmlSerialization.ClassToXmlString<T>(data, XmlSerialization.EnumParams.None);
 
             try
             {
+                if (dataX.Length == 0) throw new InvalidOperationException("ClassToXmlString<T>");
                 if (apend) File.AppendAllText(Path.Combine(baseAddress, path, name), dataX);
                 else File.WriteAllText(Path.Combine(baseAddress, path, name), dataX);
             }

@@ -203,9 +203,13 @@ namespace EvtaDor.FileStorage
         public Task StoreFileAsXmlClass<T>(string path, string name, T data, bool apend = false, EnumOtherParams prms = EnumOtherParams.None) where T : class, new()
         {
             TaskCompletionSource<object> task = new TaskCompletionSource<object>();
-            // The object is serialised with EnumParams.Mini and sent as the Data value; a
-            // serialisation exception escapes before any request is made.
+            // The object is serialised with EnumParams.Mini and sent as the Data value; a failed
+            // serialisation gives an empty string and faults the task before any request is made.
             string dataX = XmlSerialization.ClassToXmlString<T>(data, XmlSerialization.EnumParams.Mini);
+            if (dataX.Length == 0)
+            {   task.SetException(new InvalidOperationException("ClassToXmlString<T>"));
+                return task.Task;
+            }
             Action((!apend ? EnumServerAction.FileDataStore : EnumServerAction.FileDataAppend), EnumDataType.Text, path: path, name: name, data: dataX,prms:prms, delegateOnResponseDoneObject: new DelegateActionDone((dataOut) =>
             {
                 EnumStatus status = EnumStatus.OK;

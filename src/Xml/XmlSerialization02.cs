@@ -2,9 +2,9 @@
  * Converts objects to and from XML with XmlSerializer, using a stream as the common route: the
  * file and string writers feed ClassToXmlTextStream, and the file, string and resource readers all
  * feed XmlTextStreamToClass. Each step catches its own exceptions, passes the text to
- * ShowException and returns null or default(T) instead of throwing, so callers detect failure by
- * the return value. The Mini option writes compact XML with no declaration, indentation or
- * namespace attributes.
+ * ShowException and returns false, an empty string, null or default(T) instead of throwing, so
+ * callers detect failure by the return value. The Mini option writes compact XML with no
+ * declaration, indentation or namespace attributes.
  */
 using System;
 using System.IO;
@@ -33,7 +33,7 @@ namespace EvtaDor.Xml
         /// <summary>
         /// uložení třídy do textového streamu ve formátu XML
         /// </summary>
-        public static void ClassToXmlTextStream<T>(Stream stream, T t, EnumParams param = EnumParams.None)
+        public static bool ClassToXmlTextStream<T>(Stream stream, T t, EnumParams param = EnumParams.None)
             where T : class, new()
         {
             try
@@ -64,28 +64,31 @@ namespace EvtaDor.Xml
                     XmlSerializer serializer = new XmlSerializer(typeof(T));
                     serializer.Serialize(stream, t);
                 }
+                return true;
             }
             catch (Exception ex)
             {
                 ShowException("ClassToXmlTextStream<T>", ex.ToString());
+                return false;
             }
         }
 
         /// <summary>
         /// uložit třídy do XML souboru
         /// </summary>        
-        public static void ClassToXmlFile<T>(string filePathName, T t, EnumParams param = EnumParams.None)
+        public static bool ClassToXmlFile<T>(string filePathName, T t, EnumParams param = EnumParams.None)
             where T : class, new()
         {
             using (Stream stream = File.Create(filePathName))
             {
                 try
                 {
-                    ClassToXmlTextStream(stream, t, param);
+                    return ClassToXmlTextStream(stream, t, param);
                 }
                 catch (Exception ex)
                 {
                     ShowException("ClassToXmlFile<T>", ex.ToString());
+                    return false;
                 }
             }
         }
@@ -98,11 +101,14 @@ namespace EvtaDor.Xml
         {
             using (MemoryStream stream = new MemoryStream())
             {
-                // Serialization errors are already caught inside ClassToXmlTextStream, so this
-                // catch sees only failures while reading the text back.
+                // Serialization errors are already caught inside ClassToXmlTextStream, whose false
+                // gives an empty string as this catch does for failures while reading the text back.
                 try
                 {
-                    ClassToXmlTextStream(stream, t, param);
+                    if (!ClassToXmlTextStream(stream, t, param))
+                    {
+                        return string.Empty;
+                    }
                     // Rewinds to the start, because writing left the position at the end.
                     stream.Position = 0;
                     return new StreamReader(stream).ReadToEnd();

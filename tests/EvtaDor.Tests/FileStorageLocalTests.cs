@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Threading.Tasks;
 using EvtaDor.FileStorage;
@@ -48,6 +49,9 @@ namespace EvtaDor.Tests
             await Assert.ThrowsAsync<DirectoryNotFoundException>(() => fs.StoreFileAsText("none", "a.txt", "x"));
             await Assert.ThrowsAsync<DirectoryNotFoundException>(() => fs.StoreFileAsBinary("none", "b.bin", bytes));
             await Assert.ThrowsAsync<DirectoryNotFoundException>(() => fs.StoreFileAsXmlClass("none", "c.xml", new Item()));
+            // An object that fails to serialise faults the task and leaves the file as it was
+            await Assert.ThrowsAsync<InvalidOperationException>(() => fs.StoreFileAsXmlClass("cfg", "c.xml", new XmlSerializationTests.Holder { Value = new Item() }));
+            Assert.Equal(3, (await fs.LoadFileAsXmlClass<Item>("cfg", "c.xml")).Count);
 
             await fs.DeleteFile("cfg", "a.txt");
             Assert.False(File.Exists(Path.Combine(dir, "cfg", "a.txt")));

@@ -34,6 +34,9 @@ namespace EvtaDor.Tests
                 await Done(fs.StoreFileAsXmlClass("data", "c.xml", new FileStorageLocalTests.Item { Name = "one", Count = 3 }));
                 Assert.Equal(3, (await Done(fs.LoadFileAsXmlClass<FileStorageLocalTests.Item>("data", "c.xml"))).Count);
                 await Done(fs.StoreFileAsText("data", "d.txt", "x"));
+                Task unserialised = fs.StoreFileAsXmlClass("data", "c.xml", new XmlSerializationTests.Holder { Value = new FileStorageLocalTests.Item() });
+                await Done(unserialised);
+                await Assert.ThrowsAsync<InvalidOperationException>(() => unserialised);
                 Assert.Equal(new[] { "c.xml" }, await Done(fs.GetFileNames("data", "*.xml")));
                 Assert.Equal(new[] { "sub" }, await Done(fs.GetDirNames("data", "*")));
                 await Done(fs.StoreFileAsText("", "top.txt", "top"));

@@ -35,6 +35,20 @@ namespace EvtaDor.Tests
             Assert.Equal(9, XmlSerialization.XmlTextStreamToClass<Settings>(new StreamReader(stream)).Count);
         }
 
+        public class Holder
+        {
+            public object Value { get; set; }
+        }
+
+        [Fact]
+        public void FailedSerializationIsReported()
+        {
+            // Settings is not a type the serializer expects in Value
+            var holder = new Holder { Value = new Settings() };
+            Assert.Equal(string.Empty, XmlSerialization.ClassToXmlString(holder, XmlSerialization.EnumParams.Mini));
+            Assert.False(XmlSerialization.ClassToXmlFile(Path.Combine(TestDirs.NewTemp(), "h.xml"), holder));
+        }
+
         [Fact]
         public void DirectoryCopyWithAndWithoutSubFolders()
         {
