@@ -60,16 +60,18 @@ namespace EvtaDor.Store
 
         //  Save & Load as text
         // --------------------------------------
-        public static void SaveAsText(string filename, string text)
+        public static bool SaveAsText(string filename, string text)
             {
-            // Every write failure is swallowed, so the caller cannot tell whether the file was
-            // saved.
+            // False means the file could not be written for any reason.
             try
                 {
                 File.WriteAllText(filename, text);
+                return true;
                 }
             catch
-                { }
+                {
+                return false;
+                }
             }
         public static String LoadAsText(string filename)
             {
@@ -83,16 +85,18 @@ namespace EvtaDor.Store
                 return null;
                 }
             }
-        public static void Delete(string filename)
+        public static bool Delete(string filename)
             {
-            // File.Delete does not fail when the file is missing; other errors are swallowed here
-            // too.
+            // File.Delete does not fail when the file is missing; other errors give false.
             try
                 {
                 File.Delete(filename);
+                return true;
                 }
             catch
-                { }
+                {
+                return false;
+                }
             }
 
         #endregion

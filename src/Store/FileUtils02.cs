@@ -37,15 +37,18 @@ namespace EvtaDor.Store
 
         //  Save & Load as text
         // --------------------------------------
-        public static void SaveAsText(string filename, string text)
+        public static bool SaveAsText(string filename, string text)
             {
-            // Failures are swallowed; nothing tells the caller whether the save worked.
+            // Returns false on any write error, including a missing directory.
             try
                 {
                 File.WriteAllText(filename, text);
+                return true;
                 }
             catch
-                { }
+                {
+                return false;
+                }
             }
         public static String LoadAsText(string filename)
             {

@@ -40,17 +40,17 @@ namespace EvtaDor.Tests
         {
             string dir = TestDirs.NewTemp();
             string file = Path.Combine(dir, "a.txt");
-            foreach (var utils in new (Action<string, string> save, Func<string, string> load, Action<string> delete)[] {
-                (FileUtils.SaveAsText, FileUtils.LoadAsText, FileUtils.Delete),
+            foreach (var utils in new (Func<string, string, bool> save, Func<string, string> load, Action<string> delete)[] {
+                (FileUtils.SaveAsText, FileUtils.LoadAsText, f => FileUtils.Delete(f)),
                 (FileUtils02.SaveAsText, FileUtils02.LoadAsText, FileUtils02.Delete) })
             {
-                utils.save(file, "text");
+                Assert.True(utils.save(file, "text"));
                 Assert.Equal("text", utils.load(file));
                 utils.delete(file);
                 Assert.Null(utils.load(file));
                 utils.delete(file);
-                // A write into a missing folder fails quietly
-                utils.save(Path.Combine(dir, "no", "b.txt"), "text");
+                // A write into a missing folder gives false
+                Assert.False(utils.save(Path.Combine(dir, "no", "b.txt"), "text"));
             }
             Assert.False(FileUtils02.Exists(file));
             Assert.False(Directory.Exists(Path.Combine(dir, "no")));
