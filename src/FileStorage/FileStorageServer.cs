@@ -161,10 +161,9 @@ namespace EvtaDor.FileStorage
                 T dataResult = default(T);                
                 try
                 {
-                    // Backslashes are stripped before parsing, and any parse exception leaves the
-                    // result null and the status Failed.
-                    dataTemp = new StringBuilder(data).Replace("\\","").ToString();
-                    dataResult = XmlSerialization.XmlStringToClass<T>((string)dataTemp);
+                    // The text is parsed as stored, and any parse exception leaves the result null
+                    // and the status Failed.
+                    dataResult = XmlSerialization.XmlStringToClass<T>(data);
                 }
                 catch
                 {

@@ -106,9 +106,7 @@ namespace EvtaDor.Setup
 		public override bool Save(XmlSerialization.EnumParams param = XmlSerialization.EnumParams.None)
 		{
 			// Save
-			XmlSerialization.ClassToXmlFile<T>(GetDirectoryFull(), FileName + "." + FileExtension, t, param);
-
-			return true;
+			return XmlSerialization.ClassToXmlFile<T>(GetDirectoryFull(), FileName + "." + FileExtension, t, param);
 		}
 
 		//=======================

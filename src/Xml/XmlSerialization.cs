@@ -8,12 +8,12 @@ namespace EvtaDor.Xml
     public class XmlSerialization : XmlSerialization02
     {
         /// <summary>
-        /// uložit třídy do XML souboru v adresáři
+        /// uložit třídy do XML souboru v adresáři, false je-li chyba
         /// </summary>
-        public static void ClassToXmlFile<T>(string dir, string fileName, T t, EnumParams param = EnumParams.None)
+        public static bool ClassToXmlFile<T>(string dir, string fileName, T t, EnumParams param = EnumParams.None)
             where T : class, new()
         {
-            ClassToXmlFile(Path.Combine(dir, fileName), t, param);
+            return ClassToXmlFile(Path.Combine(dir, fileName), t, param);
         }
 
         /// <summary>

@@ -33,8 +33,10 @@ namespace EvtaDor.Tests
                 await Done(fs.StoreFileAsText("data\\sub", "a.txt", "one "));
                 await Done(fs.StoreFileAsText("data\\sub", "a.txt", "two ž", apend: true));
                 Assert.Equal("one two ž", await Done(fs.LoadFileAsText("data/sub", "a.txt")));
-                await Done(fs.StoreFileAsXmlClass("data", "c.xml", new FileStorageLocalTests.Item { Name = "one", Count = 3 }));
-                Assert.Equal(3, (await Done(fs.LoadFileAsXmlClass<FileStorageLocalTests.Item>("data", "c.xml"))).Count);
+                await Done(fs.StoreFileAsXmlClass("data", "c.xml", new FileStorageLocalTests.Item { Name = @"C:\one", Count = 3 }));
+                var item = await Done(fs.LoadFileAsXmlClass<FileStorageLocalTests.Item>("data", "c.xml"));
+                Assert.Equal(3, item.Count);
+                Assert.Equal(@"C:\one", item.Name);        // backslashes are kept
                 await Done(fs.StoreFileAsText("data", "d.txt", "x"));
                 Task unserialised = fs.StoreFileAsXmlClass("data", "c.xml", new XmlSerializationTests.Holder { Value = new FileStorageLocalTests.Item() });
                 await Done(unserialised);

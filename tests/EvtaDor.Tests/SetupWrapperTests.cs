@@ -23,13 +23,18 @@ namespace EvtaDor.Tests
             var setup = NewSetup(dir);
             setup.Items.Name = "saved";
             setup.Items.Count = 7;
-            setup.Save();
+            Assert.True(setup.Save());
 
             var loaded = NewSetup(dir);
             Assert.True(loaded.Load());
             Assert.Equal("saved", loaded.Items.Name);
             Assert.Equal(7, loaded.Items.Count);
             Assert.True(File.Exists(Path.Combine(dir, "sub", "Setup.xml")));
+
+            // Settings is not a type the serializer expects in Value, so nothing is saved
+            var failing = new SetupWrapper<XmlSerializationTests.Holder> { LocationType = SpecialDirs.EnumLocationType.InPath, InPath = dir };
+            failing.Items.Value = new Settings();
+            Assert.False(failing.Save());
         }
 
         [Fact]
