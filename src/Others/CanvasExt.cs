@@ -66,17 +66,17 @@ namespace EvtaDor.Others
         /// </summary>
         public static void WriteableBitmapToFileCompresed(WorkingBitmap wb, string fileName)
         {
-            System.Collections.Generic.List<byte> dd = new System.Collections.Generic.List<byte>();
+            System.Collections.Generic.List<byte> rowBytes = new System.Collections.Generic.List<byte>();
 
             using (var st = new System.IO.FileStream(
                 fileName, System.IO.FileMode.Create))
             {
                 for (int y = 0; y < wb.Height; y++)
                 {
-                    dd.Clear();
+                    rowBytes.Clear();
                     // Each row starts with a zero byte, which marks where a row begins in the
                     // stream.
-                    dd.Add(0); // dd[0] is value(0/8)
+                    rowBytes.Add(0); // rowBytes[0] is value(0/8)
 
                     byte color = 0;
 
@@ -96,13 +96,13 @@ namespace EvtaDor.Others
                             // final run of 46.
                             if (count > 127)
                             {
-                                dd.Add((byte)(lastColor | 127));
+                                rowBytes.Add((byte)(lastColor | 127));
                                 count = 1;
                             }
                         }
                         else
                         {
-                            dd.Add((byte)(lastColor | count));
+                            rowBytes.Add((byte)(lastColor | count));
                             count = 1;
                         }
 
@@ -113,22 +113,22 @@ namespace EvtaDor.Others
                     // because the row reads as zero past its end.
                     if (count != 0 && color != 0) // color != 0 jen v tomto případě !!!!!!!!!!!!!!!!
                     {
-                        dd.Add((byte)(color | count));
+                        rowBytes.Add((byte)(color | count));
                     }
 
                     // odstranění bajtů na konci, které jsou 0:
                     int i;
                     // Trailing bytes with bit 7 clear (zero-colour runs) are trimmed, always
                     // keeping the leading row-marker byte.
-                    for (i = dd.Count - 1; dd.Count > 1 && (dd[i] & 128) == 0; i--)
+                    for (i = rowBytes.Count - 1; rowBytes.Count > 1 && (rowBytes[i] & 128) == 0; i--)
                     {
-                        dd.RemoveAt(i);
+                        rowBytes.RemoveAt(i);
                     }
 
                     // zapsání do souboru:
-                    foreach (var aaa01 in dd)
+                    foreach (var rowByte in rowBytes)
                     {
-                        st.WriteByte(aaa01);
+                        st.WriteByte(rowByte);
                     }
                 }
             }
