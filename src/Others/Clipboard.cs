@@ -8,11 +8,10 @@ namespace EvtaDor.Others
         /// </summary>
         public static void StoreFile(string filePathName)
         {
-            var aaaData = new System.Windows.DataObject();
-            var aaaFile = new string[] { filePathName };
+            var dataObject = new System.Windows.DataObject();
 
-            aaaData.SetData(System.Windows.DataFormats.FileDrop, aaaFile, true);
-            System.Windows.Clipboard.SetDataObject(aaaData, true);
+            dataObject.SetData(System.Windows.DataFormats.FileDrop, new string[] { filePathName }, true);
+            System.Windows.Clipboard.SetDataObject(dataObject, true);
         }
 
     }
