@@ -55,16 +55,16 @@ namespace EvtaDor.Others
             {
                 if (parent is Window)
                 {
-                    // Content that is not a DependencyObject (for example plain text) makes pp
+                    // Content that is not a DependencyObject (for example plain text) makes content
                     // null and the GetValue call throws.
-                    var pp = (parent as Window).Content as DependencyObject;
-                    if (pp.GetValue(Control.NameProperty) as string == name)
+                    var content = (parent as Window).Content as DependencyObject;
+                    if (content.GetValue(Control.NameProperty) as string == name)
                     {
-                        return pp as T;
+                        return content as T;
                     }
                     else
                     {
-                        var d = FindVisualChildByName<T>(pp, name);
+                        var d = FindVisualChildByName<T>(content, name);
                         if (d != null)
                         {
                             return d;
@@ -74,14 +74,14 @@ namespace EvtaDor.Others
                 }
                 else if (parent is UserControl)
                 {
-                    var pp = (parent as UserControl).Content as DependencyObject;
-                    if (pp.GetValue(Control.NameProperty) as string == name)
+                    var content = (parent as UserControl).Content as DependencyObject;
+                    if (content.GetValue(Control.NameProperty) as string == name)
                     {
-                        return pp as T;
+                        return content as T;
                     }
                     else
                     {
-                        var d = FindVisualChildByName<T>(pp, name);
+                        var d = FindVisualChildByName<T>(content, name);
                         if (d != null)
                         {
                             return d;
@@ -91,14 +91,14 @@ namespace EvtaDor.Others
                 }
                 else if (parent is GroupBox)
                 {
-                    var pp = (parent as GroupBox).Content as DependencyObject;
-                    if (pp.GetValue(Control.NameProperty) as string == name)
+                    var content = (parent as GroupBox).Content as DependencyObject;
+                    if (content.GetValue(Control.NameProperty) as string == name)
                     {
-                        return pp as T;
+                        return content as T;
                     }
                     else
                     {
-                        var d = FindVisualChildByName<T>(pp, name);
+                        var d = FindVisualChildByName<T>(content, name);
                         if (d != null)
                         {
                             return d;
