@@ -36,14 +36,14 @@ namespace EvtaDor.Others
         /// </summary>
         public static T GetClassFromList<T>(List<object> list, int item = 0)
         {
-            foreach (var ii in list)
+            foreach (var entry in list)
             {
-                if (ii is T)
+                if (entry is T)
                 {
                     item--;
                     if (item < 0)
                     {
-                        return (T)ii;
+                        return (T)entry;
                     }
                 }
             }
