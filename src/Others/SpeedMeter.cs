@@ -56,12 +56,12 @@ namespace EvtaDor.Others
         /// This function count actual speed in values/sec(s).
         public float GetActualSpeed()
         {
-            TimeSpan msTime = DateTime.Now - dateTimeLast;
+            TimeSpan elapsed = DateTime.Now - dateTimeLast;
             dateTimeLast = DateTime.Now;
 
             // Example: countMax 50 over 0.25 s gives 200 per second; the first measurement runs
             // from object construction.
-            Speed = (float)((float)countMax / msTime.TotalSeconds);
+            Speed = (float)((float)countMax / elapsed.TotalSeconds);
             return Speed;
         }
     }
