@@ -481,9 +481,9 @@ namespace EvtaDor.Sockets
 					if (delegateClientExceptionIO != null) delegateClientExceptionIO(this, ioEx);
 					receiveClientStop = true;
 				}
-				catch (Exception xx)
+				catch (Exception ex)
 				{
-					if (delegateClientException != null) delegateClientException(this, xx);
+					if (delegateClientException != null) delegateClientException(this, ex);
 					receiveClientStop = true;
 				}
 
@@ -572,9 +572,9 @@ namespace EvtaDor.Sockets
 			{
 				bytesRead = binaryReader.Read(readData, 0, System.Math.Min(readData.Length, tcpClient.Available));
 			}
-			catch (SocketException eof)
+			catch (SocketException scEx)
 			{
-				MessageBox.Show(eof.ToString(), "System.Net.Sockets.SocketExceptio " + name);
+				MessageBox.Show(scEx.ToString(), "System.Net.Sockets.SocketExceptio " + name);
 			}
 			catch (System.IO.IOException) { }
 			catch (Exception ex)
