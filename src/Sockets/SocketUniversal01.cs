@@ -174,8 +174,7 @@ namespace EvtaDor.Sockets
 				string[] strips = new string[ips.Length + 2];
 
 				for (int i = 0; i < ips.Length; i++) {
-					IPAddress ipaddress = ips[i];
-					strips[i] = ipaddress.ToString();
+					strips[i] = ips[i].ToString();
 				}
 
 				// Default addresses
@@ -190,8 +189,7 @@ namespace EvtaDor.Sockets
 		public string MyFirstIPAddress {
 			get {
 				IPHostEntry ipe = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName());
-				IPAddress ipaddress = ipe.AddressList[0];
-				return ipaddress.ToString();
+				return ipe.AddressList[0].ToString();
 			}
 		}
 		// =============================================================
@@ -254,8 +252,6 @@ namespace EvtaDor.Sockets
 				}
 
 				tcpClient.Connect(address, port);
-
-				var isClientConnected = tcpClient.Connected;
 
 				ClientSocketOpen();
 

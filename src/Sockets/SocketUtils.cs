@@ -10,8 +10,7 @@ namespace EvtaDor.Sockets
 			get
 			{
 				IPHostEntry ipe = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName());
-				IPAddress ipaddress = ipe.AddressList[0];
-				return ipaddress.ToString();
+				return ipe.AddressList[0].ToString();
 			}
 		}
 		// ==================================================================
@@ -26,8 +25,7 @@ namespace EvtaDor.Sockets
 
 				for (int i = 0; i < ips.Length; i++)
 				{
-					IPAddress ipaddress = ips[i];
-					strips[i] = ipaddress.ToString();
+					strips[i] = ips[i].ToString();
 				}
 
 				// Default addresses

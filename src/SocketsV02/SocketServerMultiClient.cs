@@ -155,14 +155,11 @@ namespace EvtaDor.SocketsV02
         private void ServerReceiveThread()
             {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-us");
-            TcpClient tcpClient = null;
             while (!serverReceiveStop)
                 {
                 try
                     {
-                    tcpClient = tcpListener.AcceptTcpClient();
-
-                    AddClient(tcpClient);
+                    AddClient(tcpListener.AcceptTcpClient());
                     }
                 catch
                     {
