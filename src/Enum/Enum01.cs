@@ -47,7 +47,7 @@ namespace EvtaDor.Enum
             // Projdi všechny hodnoty Enum
             return
                 (
-                 (from u in GetEnumValues<T>() select new { u, ccc = EnumToString(u) }).Where(a => a.ccc != null).Select(a => a.ccc)
+                 (from value in GetEnumValues<T>() select new { value, text = EnumToString(value) }).Where(a => a.text != null).Select(a => a.text)
                 ).ToArray();
         }
 
@@ -58,11 +58,11 @@ namespace EvtaDor.Enum
             var vals = GetEnumValues<T>();
 
             // Iterorování a vyhledání shodných hodnot s "value"
-            foreach (var ls in vals)
+            foreach (var val in vals)
             {
                 // Přes description atribut vyhledá shodu a vratí ji
-                if (EnumToString(ls) == value)
-                    return ls;
+                if (EnumToString(val) == value)
+                    return val;
             }
 
             // Nenalezeno

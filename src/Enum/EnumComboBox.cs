@@ -34,16 +34,16 @@ namespace EvtaDor.Enum
 
             // One entry per member in declaration order; members starting with "_" are kept here,
             // unlike the combo box overload.
-            var gg = new List<EnumComboBox<T>>();
-            foreach (T u in Enum01.GetEnumValues<T>())
+            var items = new List<EnumComboBox<T>>();
+            foreach (T value in Enum01.GetEnumValues<T>())
             {
-                gg.Add(new EnumComboBox<T>()
+                items.Add(new EnumComboBox<T>()
                 {
-                    t = u,
-                    text = delegat(prefix + u.ToString()),
+                    t = value,
+                    text = delegat(prefix + value.ToString()),
                 });
             }
-            return gg.ToArray();
+            return items.ToArray();
         }
 
         // Nastavení položky v universálním ComboBoxu
@@ -51,10 +51,10 @@ namespace EvtaDor.Enum
         {
             // Expects ItemsSource to be an EnumComboBox<T> array set by ToComboBox; any other
             // source makes this cast throw.
-            var ee = (EnumComboBox<T>[])comboBox.ItemsSource;
-            for (int index = 0; index < ee.Length; index++)
+            var items = (EnumComboBox<T>[])comboBox.ItemsSource;
+            for (int index = 0; index < items.Length; index++)
             {
-                if (ee[index].t.Equals(t))
+                if (items[index].t.Equals(t))
                 {
                     comboBox.SelectedIndex = index;
                     return;
@@ -80,9 +80,7 @@ namespace EvtaDor.Enum
                 {
                     // Jednoduchy převod
                     string str = delegat == null ? d.ToString() : delegat(comboBox.Name + d);
-                    var b = new EnumComboBox<T>() { t = d, text = str, };
-
-                    list.Add(b);
+                    list.Add(new EnumComboBox<T>() { t = d, text = str, });
                 }
             }
             var arr = list.ToArray();
@@ -168,9 +166,9 @@ namespace EvtaDor.Enum
 
         public static T From<T>(ComboBox comboBox)
         {
-            var p = (DataItem<T>)comboBox.SelectedItem;
-            if (p != null)
-                return p.value;
+            var selected = (DataItem<T>)comboBox.SelectedItem;
+            if (selected != null)
+                return selected.value;
             else
                 return default(T);
         }
