@@ -79,11 +79,11 @@ namespace EvtaDor.Collections
                             {
                                 keyToText[key] = text.ToString();
                             }
-                            var kat = extraLine(line);
+                            var pair = extraLine(line);
                             // A null result stores nothing, but the line is still consumed.
-                            if (kat != null)
+                            if (pair != null)
                             {
-                                keyToText[kat.Key] = kat.Value;
+                                keyToText[pair.Key] = pair.Value;
                             }
                             key = string.Empty;
                             text.Clear();
@@ -179,48 +179,48 @@ namespace EvtaDor.Collections
         {
             // Looks the text up first as identPrefix plus Tag and, if that gives nothing, as
             // identPrefix plus Name; a null prefix concatenates as empty.
-            string invar = null;
+            string text = null;
             try
             {
                 if (string.IsNullOrWhiteSpace(identPrefix))
                 {
                     // A Tag that is not a string makes the cast throw, which counts as not found.
-                    invar = this[identPrefix + (string)(control.Tag)];
+                    text = this[identPrefix + (string)(control.Tag)];
                 }
                 else
                 {
-                    invar = this[identPrefix + (string)(control.Tag)];
+                    text = this[identPrefix + (string)(control.Tag)];
                 }
             }
             catch
             {
-                invar = null;
+                text = null;
             }
-            if (string.IsNullOrWhiteSpace(invar))
+            if (string.IsNullOrWhiteSpace(text))
             {
                 try
                 {
                     if (string.IsNullOrWhiteSpace(identPrefix))
                     {
-                        invar = this[identPrefix + control.Name];
+                        text = this[identPrefix + control.Name];
                     }
                     else
                     {
-                        invar = this[identPrefix + control.Name];
+                        text = this[identPrefix + control.Name];
                     }
                 }
                 catch
                 {
-                    invar = null;
+                    text = null;
                 }
             }
             // TabItem and GroupBox derive from ContentControl, so they are tested first to set
             // Header rather than Content. If no text was found, null is still written and true
             // returned; other element types return false and stay unchanged.
-            if (control is TabItem) { ((TabItem)control).Header = invar; return true; }
-            else if (control is GroupBox) { ((GroupBox)control).Header = invar; return true; }
-            else if (control is ContentControl) { ((ContentControl)control).Content = invar; return true; }
-            else if (control is TextBlock) { ((TextBlock)control).Text = invar; return true; }
+            if (control is TabItem) { ((TabItem)control).Header = text; return true; }
+            else if (control is GroupBox) { ((GroupBox)control).Header = text; return true; }
+            else if (control is ContentControl) { ((ContentControl)control).Content = text; return true; }
+            else if (control is TextBlock) { ((TextBlock)control).Text = text; return true; }
             return false;
         }
     }
