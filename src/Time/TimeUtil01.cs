@@ -70,27 +70,27 @@ namespace EvtaDor
 
 
                 // predpripravene formaty:
-                YYYYoMMoDD = 1 << 8 | _Year | _Month | _Day | _Dots,                                                                   // 2015.01.02
+                YYYYoMMoDD = _YearToDay | _Year | _Month | _Day | _Dots,                                                               // 2015.01.02
                 YYYYoMMoDD_HHoMMo = YYYYoMMoDD | _Hour | _Minut,                                                                    // 2015.01.02 13.32
                 YYYYoMMoDD_HHoMMoSS = YYYYoMMoDD_HHoMMo | _Sec,                                                               // 2015.01.02 13.32.45
                 YYYYoMMoDD_HHoMMoSSoLLL = YYYYoMMoDD_HHoMMoSS | _Millis,                                                        // 2015.01.02 13.32.45.543
 
-                YYYYyMMmDDd = 1 << 8 | _Year | _Month | _Day | _Chars,                                                                 // 2015y01m02d
+                YYYYyMMmDDd = _YearToDay | _Year | _Month | _Day | _Chars,                                                             // 2015y01m02d
                 YYYYyMMmDDd_HHhMMm = YYYYyMMmDDd | _Hour | _Minut,                                                                  // 2015y01m02d 13h32m
                 YYYYyMMmDDd_HHhMMmSSs = YYYYyMMmDDd_HHhMMm | _Sec,                                                               // 2015y01m02d 13h32m45s
                 YYYYyMMmDDd_HHhMMmSSsLLL = YYYYyMMmDDd_HHhMMmSSs | _Millis,                                                        // 2015y01m02d 13h32m45s.543
 
-                DDoMMoYYYY = 1 << 9 | _Day | _Month | _Year | _Dots,                                                                   // 02.01.2015
+                DDoMMoYYYY = _DayToYear | _Day | _Month | _Year | _Dots,                                                               // 02.01.2015
                 HHoMM_DDoMMoYYYY = DDoMMoYYYY | _Hour | _Minut,                                                                  // 13.32 02.01.2015
                 HHoMMoSS_DDoMMoYYYY = HHoMM_DDoMMoYYYY | _Sec,                                                               // 13.32.45 02.01.2015
                 HHoMMoSSoLLL_DDoMMoYYYY = HHoMMoSS_DDoMMoYYYY | _Millis,                                                        // 13.32.45.543 02.01.2015
 
-                DDdMMmYYYYy = 1 << 9 | _Day | _Month | _Year | _Chars,                                                                 // 02d01m2015y
+                DDdMMmYYYYy = _DayToYear | _Day | _Month | _Year | _Chars,                                                             // 02d01m2015y
                 HHhMMm_DDdMMmYYYYy = DDdMMmYYYYy | _Hour | _Minut,                                                                  // 13h32m 02d01m2015y
                 HHhMMmSSs_DDdMMmYYYYy = HHhMMm_DDdMMmYYYYy | _Sec,                                                               // 13h32m45s 02d01m2015y
                 HHhMMmSSsLLL_DDdMMmYYYYy = HHhMMmSSs_DDdMMmYYYYy | _Millis,                                                        // 13h32m45s.543 02d01m2015y
 
-                HHiMM_DDoMMoYYYY = 1 << 9 | _Hour | _Minut | _Colons | _Day | _Month | _Year,                     // 13:32 02.01.2015
+                HHiMM_DDoMMoYYYY = _DayToYear | _Hour | _Minut | _Colons | _Day | _Month | _Year,                 // 13:32 02.01.2015
                 HHiMMiSS_DDoMMoYYYY = HHiMM_DDoMMoYYYY | _Sec,                                                                  // 13:32:45 02.01.2015
                 HHiMMiSSoLLL_DDoMMoYYYY = HHiMMiSS_DDoMMoYYYY | _Millis,                                                            // 13:32:45.543 02.01.2015
 
