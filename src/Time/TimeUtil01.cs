@@ -177,8 +177,7 @@ namespace EvtaDor
 
             public static String DateTimeToStringIntFormat(DateTime dateTime, int formatInt, EnumDateTimeLang lang = EnumDateTimeLang.Universal)
             {
-                EnumDateTimeFormat format = (EnumDateTimeFormat)formatInt;
-                return DateTimeToString(dateTime, format, lang);
+                return DateTimeToString(dateTime, (EnumDateTimeFormat)formatInt, lang);
             }
 
             /// <summary>
