@@ -139,7 +139,7 @@ namespace EvtaDor
                     // Estimate is elapsed / item * items, e.g. 30 s after item 10 of 40 gives 120
                     // s in total; with item 0 the division yields infinity or NaN, FromSeconds
                     // throws and the catch shows placeholders.
-                    TimeSpan sumTime = TimeSpan.FromSeconds(actualTime.TotalSeconds / (uint)item * (uint)items);
+                    TimeSpan sumTime = TimeSpan.FromSeconds(actualTime.TotalSeconds / item * items);
 
                     if (items != 0)
                         dlgProgressActivity.LabelTime = "Cas " + EvtaDor.Time.TimeUtil01.TimeSpanToString(actualTime, Time.TimeUtil01.EnumTimeSpanFormat.MMmSSs) + " z " + EvtaDor.Time.TimeUtil01.TimeSpanToString(sumTime, Time.TimeUtil01.EnumTimeSpanFormat.MMmSSs);
@@ -199,15 +199,15 @@ namespace EvtaDor
                         // pixels into device-independent units, e.g. 50 on a 1920 pixel wide area
                         // gives 960 at 100 % scaling and 640 at 150 %; zero or negative keeps the
                         // current size.
-                        if (percentWidth > 0) dialog.Width = (double)(percentWidth / 100f * screen.WorkingArea.Width / dpi.DpiScaleX);
-                        if (percentHeight > 0) dialog.Height = (double)(percentHeight / 100f * screen.WorkingArea.Height / dpi.DpiScaleY);
+                        if (percentWidth > 0) dialog.Width = percentWidth / 100f * screen.WorkingArea.Width / dpi.DpiScaleX;
+                        if (percentHeight > 0) dialog.Height = percentHeight / 100f * screen.WorkingArea.Height / dpi.DpiScaleY;
                         break;
 
                     case EnumToWhat.Owner:
                         // ActualWidth is zero before the owner has been laid out, which would give
                         // a zero sized dialog.
-                        if (percentWidth > 0) dialog.Width = (double)(percentWidth / 100f * owner.ActualWidth);
-                        if (percentHeight > 0) dialog.Height = (double)(percentHeight / 100f * owner.ActualHeight);
+                        if (percentWidth > 0) dialog.Width = percentWidth / 100f * owner.ActualWidth;
+                        if (percentHeight > 0) dialog.Height = percentHeight / 100f * owner.ActualHeight;
                         break;
                 }
             }

@@ -42,11 +42,11 @@ namespace EvtaDor.Windows
                 sb.Append("Format 'Png' (velikost: ").Append((int)elementWidth).Append("x").Append((int)elementHeight).Append(" bodu, prima kopie obrazovky / zobrazeni)|*.png");
 
                 scale = 800.0 / elementWidth;
-                sb.Append("|Format 'Png' (velikost: ").Append((int)(800)).Append("x").Append((int)(elementHeight * scale)).Append(" bodu)|*.png");
+                sb.Append("|Format 'Png' (velikost: ").Append(800).Append("x").Append((int)(elementHeight * scale)).Append(" bodu)|*.png");
                 scale = 640.0 / elementWidth;
-                sb.Append("|Format 'Png' (velikost: ").Append((int)(640)).Append("x").Append((int)(elementHeight * scale)).Append(" bodu)|*.png");
+                sb.Append("|Format 'Png' (velikost: ").Append(640).Append("x").Append((int)(elementHeight * scale)).Append(" bodu)|*.png");
                 scale = 320.0 / elementWidth;
-                sb.Append("|Format 'Png' (velikost: ").Append((int)(320)).Append("x").Append((int)(elementHeight * scale)).Append(" bodu)|*.png");
+                sb.Append("|Format 'Png' (velikost: ").Append(320).Append("x").Append((int)(elementHeight * scale)).Append(" bodu)|*.png");
                 sfd.Filter = sb.ToString();
                 sfd.AddExtension = true;
                 sfd.InitialDirectory = LastDir;
