@@ -134,14 +134,12 @@ namespace EvtaDor.Profile
 
             // Zobrazeni dialogu
             bool? result = dlgProfile.ShowDialog();
-            bool resultEnd = false;
             // Both false and a null result count as cancel.
-            if (result == resultEnd)
+            if (result == false)
                 return false;
 
             // Read selected profile
-            OneProfileSetup profileOne2 = (OneProfileSetup)dlgProfile.cbProfiles.SelectedItem;
-            setup.Items.ProfileLast = profileOne2.Name;
+            setup.Items.ProfileLast = ((OneProfileSetup)dlgProfile.cbProfiles.SelectedItem).Name;
             SaveSettings(false);
             if (useNewProfileNow)
                 UpdateListOfProfiles(false);
@@ -193,8 +191,7 @@ namespace EvtaDor.Profile
             if (type == profileNewTyepB)
                 {
                 //  Typ B: Z profilu se prekopiruje cely adresar profilu.
-                string diractual = Path.Combine(dirBase, ProfileActualDir);
-                Dirs.DirectoryCopy(diractual, dir, true);
+                Dirs.DirectoryCopy(Path.Combine(dirBase, ProfileActualDir), dir, true);
                 }
 
             // Ulozeni do setup souboru

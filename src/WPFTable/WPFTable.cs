@@ -141,8 +141,7 @@ namespace EvtaDor.WPFTable
                 grid2.Children.Add(grid1);
                 }
 
-            Border border = new Border() { Child = grid2, BorderThickness = new Thickness(4), BorderBrush = EvtaDor.Graphics.Brushes.GetSolidColorBrush(Colors.Black) };
-            return border;
+            return new Border() { Child = grid2, BorderThickness = new Thickness(4), BorderBrush = EvtaDor.Graphics.Brushes.GetSolidColorBrush(Colors.Black) };
             }
 
         #region Enums
