@@ -46,7 +46,7 @@ namespace EvtaDor.Setup
 
 		public SetupWrapper(bool createDefaultNow = true)
 		{
-			if (createDefaultNow) t = Activator.CreateInstance<T>();
+			if (createDefaultNow) items = Activator.CreateInstance<T>();
 		}
 
 		private string inPath;
@@ -59,13 +59,13 @@ namespace EvtaDor.Setup
 			}
 		}
 		// Intern
-		private T t;
+		private T items;
 
 		 public bool IsLoaded { get; private set; }
 
 		public T Items {
-			get => t;
-			set => t = value;
+			get => items;
+			set => items = value;
 		}
 
 		//============================
@@ -89,14 +89,14 @@ namespace EvtaDor.Setup
 			string dir = GetDirectoryFull();
 
 			// Load file or create empty one
-			t = XmlSerialization.XmlFileToClass<T>(dir, FileName + "." + FileExtension);
-			if (t != null)
+			items = XmlSerialization.XmlFileToClass<T>(dir, FileName + "." + FileExtension);
+			if (items != null)
 			{
 				IsLoaded = true;
 			}
 			else
 			{
-				t = Activator.CreateInstance<T>();
+				items = Activator.CreateInstance<T>();
 			}
 
 			return IsLoaded;
@@ -106,7 +106,7 @@ namespace EvtaDor.Setup
 		public override bool Save(XmlSerialization.EnumParams param = XmlSerialization.EnumParams.None)
 		{
 			// Save
-			return XmlSerialization.ClassToXmlFile<T>(GetDirectoryFull(), FileName + "." + FileExtension, t, param);
+			return XmlSerialization.ClassToXmlFile<T>(GetDirectoryFull(), FileName + "." + FileExtension, items, param);
 		}
 
 		//=======================
