@@ -45,16 +45,16 @@ namespace EvtaDor.DialogsSimple
             dlgSimpleEmpty.GridBase.RowDefinitions.Add(new RowDefinition { Height = new GridLength(20, GridUnitType.Star) });
 
             // The Viewbox scales the wrapped message to fill its row.
-            Viewbox viewbox1 = new Viewbox { Child = new TextBlock { Text = TextMain, TextWrapping = TextWrapping.Wrap, Margin = new Thickness(5) } };
-            dlgSimpleEmpty.GridBase.Children.Add(viewbox1);
-            Grid.SetRow(viewbox1, 0);
+            Viewbox viewbox = new Viewbox { Child = new TextBlock { Text = TextMain, TextWrapping = TextWrapping.Wrap, Margin = new Thickness(5) } };
+            dlgSimpleEmpty.GridBase.Children.Add(viewbox);
+            Grid.SetRow(viewbox, 0);
 
             if (Buttons != EnumButtons.None)
             {
-                Grid grid2 = new Grid();
+                Grid gridButtons = new Grid();
                 // "Ne" goes in column 0 and "Ano" in column 1.
                 if (Buttons.HasFlag(EnumButtons.No))
-                    CreateButton(grid2, 0, "Ne", () =>
+                    CreateButton(gridButtons, 0, "Ne", () =>
                     {
                         Result = EnumButtons.No;
                         // Result is set before closing, so it is ready when ShowDialog returns.
@@ -63,15 +63,15 @@ namespace EvtaDor.DialogsSimple
                     });
 
                 if (Buttons.HasFlag(EnumButtons.Yes))
-                    CreateButton(grid2, 1, "Ano", () =>
+                    CreateButton(gridButtons, 1, "Ano", () =>
                     {
                         Result = EnumButtons.Yes;
                         dlgSimpleEmpty.DialogResult = true;
                         dlgSimpleEmpty.Close();
                     });
 
-                dlgSimpleEmpty.GridBase.Children.Add(grid2);
-                Grid.SetRow(grid2, 1);
+                dlgSimpleEmpty.GridBase.Children.Add(gridButtons);
+                Grid.SetRow(gridButtons, 1);
             }
 
             dlgSimpleEmpty.ShowDialog();

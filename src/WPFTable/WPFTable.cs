@@ -80,11 +80,11 @@ namespace EvtaDor.WPFTable
         /// </summary>
         public static Border CreateVisibleTable(TableOneBlock[,] table, EnumCreateFlags flags = EnumCreateFlags.None)
             {
-            Grid grid1 = new Grid();
+            Grid gridCells = new Grid();
             for (int i = 0; i < table.GetLength(0); i++)
-                grid1.ColumnDefinitions.Add(new ColumnDefinition());
+                gridCells.ColumnDefinitions.Add(new ColumnDefinition());
             for (int i = 0; i < table.GetLength(1); i++)
-                grid1.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(100, GridUnitType.Star) });
+                gridCells.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(100, GridUnitType.Star) });
 
             for (int row = 0; row < table.GetLength(1); row++)
                 {
@@ -113,35 +113,35 @@ namespace EvtaDor.WPFTable
                                 Child = tableOne.textBlock
                                 }
                             };
-                        grid1.Children.Add(tableOne.border);
+                        gridCells.Children.Add(tableOne.border);
                         Grid.SetColumn(tableOne.border, col);
                         Grid.SetRow(tableOne.border, row);
                         }
                     }
                 }
 
-            Grid grid2 = new Grid();
+            Grid gridOuter = new Grid();
             if (flags.HasFlag(EnumCreateFlags.Header))
                 {
                 // Star weights 10 and 90 give the title one tenth of the height; for example 200
                 // px tall gives 20 px title and 180 px table.
-                grid2.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(10, GridUnitType.Star) });   // pro vysku headeru
-                grid2.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(90, GridUnitType.Star) });   // pro vysku tabulky
+                gridOuter.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(10, GridUnitType.Star) });   // pro vysku headeru
+                gridOuter.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(90, GridUnitType.Star) });   // pro vysku tabulky
 
                 Text = new TextBlock() { Text = "---", FontWeight = FontWeights.Bold };
                 Viewbox viewbox = new Viewbox() { Child = Text, Margin = new Thickness(+10, +5, +10, +5) };
-                grid2.Children.Add(viewbox);
+                gridOuter.Children.Add(viewbox);
                 Grid.SetRow(viewbox, 0);
 
-                grid2.Children.Add(grid1);
-                Grid.SetRow(grid1, 1);
+                gridOuter.Children.Add(gridCells);
+                Grid.SetRow(gridCells, 1);
                 }
             else
                 {
-                grid2.Children.Add(grid1);
+                gridOuter.Children.Add(gridCells);
                 }
 
-            return new Border() { Child = grid2, BorderThickness = new Thickness(4), BorderBrush = EvtaDor.Graphics.Brushes.GetSolidColorBrush(Colors.Black) };
+            return new Border() { Child = gridOuter, BorderThickness = new Thickness(4), BorderBrush = EvtaDor.Graphics.Brushes.GetSolidColorBrush(Colors.Black) };
             }
 
         #region Enums
