@@ -100,8 +100,7 @@ namespace EvtaDor.FileStorage
             TaskCompletionSource<byte[]> task = new TaskCompletionSource<byte[]>();
             // ReadAllBytes loads the whole file into memory; a missing file throws from this call
             // instead of faulting the task.
-            var data = File.ReadAllBytes(Path.Combine(baseAddress, path, name));
-            task.SetResult(data);
+            task.SetResult(File.ReadAllBytes(Path.Combine(baseAddress, path, name)));
             return task.Task;
         }
         public Task<byte[][]> LoadFilesAsBinary(string path, string[] files)
@@ -112,8 +111,7 @@ namespace EvtaDor.FileStorage
             // index in files; the first failing read aborts the whole call.
             foreach (string one in files)
             {
-                var data = File.ReadAllBytes(Path.Combine(baseAddress, path, one));
-                datasTemp.Add(data);
+                datasTemp.Add(File.ReadAllBytes(Path.Combine(baseAddress, path, one)));
             }
 
             task.SetResult(datasTemp.ToArray());
@@ -123,8 +121,7 @@ namespace EvtaDor.FileStorage
         public Task<string> LoadFileAsText(string path, string name)
         {
             TaskCompletionSource<string> task = new TaskCompletionSource<string>();
-            var data = File.ReadAllText(Path.Combine(baseAddress, path, name), Encoding.UTF8);
-            task.SetResult(data);
+            task.SetResult(File.ReadAllText(Path.Combine(baseAddress, path, name), Encoding.UTF8));
             return task.Task;
         }
         public Task<string[]> LoadFilesAsText(string[] files)
@@ -136,8 +133,7 @@ namespace EvtaDor.FileStorage
                 // Each entry is a combined relative path split at its last backslash, for example
                 // cfg\a.txt gives path cfg and name a.txt, which are then rejoined under the base
                 // directory.
-                var data = File.ReadAllText(Path.Combine(baseAddress, GetFilePath(one), GetFileName(one)));
-                datasTemp.Add(data);
+                datasTemp.Add(File.ReadAllText(Path.Combine(baseAddress, GetFilePath(one), GetFileName(one))));
             }
 
             task.SetResult(datasTemp.ToArray());

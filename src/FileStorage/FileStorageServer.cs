@@ -98,8 +98,7 @@ namespace EvtaDor.FileStorage
             // status marker stripped.
             Action(EnumServerAction.FileDataLoad, EnumDataType.Binary, path: path, name: name, delegateOnResponseDoneObject: new DelegateActionDone((dataTemp) =>
                                                   {
-                                                      byte[] data = (byte[])dataTemp;
-                                                      task.SetResult(data);                                                    
+                                                      task.SetResult((byte[])dataTemp);
                                                   }));
             return task.Task;
         }
@@ -115,8 +114,7 @@ namespace EvtaDor.FileStorage
             }
             // WhenAll keeps the order of the tasks, so results[i] belongs to names[i]; if any load
             // faults, the await rethrows.
-            var results = await Task.WhenAll(tasks);
-            return results;
+            return await Task.WhenAll(tasks);
 
         }
 
@@ -145,8 +143,7 @@ namespace EvtaDor.FileStorage
                 // cfg and name a.txt; an entry without a slash is all name, with an empty path.
                 tasks.Add(LoadFileAsText(GetFilePath(file), GetFileName(file)));
             }
-            var results = await Task.WhenAll(tasks);
-            return results;
+            return await Task.WhenAll(tasks);
         }
 
         public Task<T> LoadFileAsXmlClass<T>(string path, string name) where T : class, new()

@@ -678,9 +678,7 @@ namespace EvtaDor.Server
 
             Start(HttpServeDirAndFileUtils.EnumServerAction.FileDataLoad, EnumDataType.Binary, path, name, null, null, new DelegatesUniversal.DelegateUniversalObjectObjectToVoid((dataTemp, tagOut) =>
             {
-                var dataOut = (byte[])dataTemp;
-
-                tcs.SetResult(dataOut);
+                tcs.SetResult((byte[])dataTemp);
             }));
 
             return tcs.Task;
@@ -718,9 +716,7 @@ namespace EvtaDor.Server
                 tasksList.Add(GetFileToString(GetFilePath(f), GetFileName(f)));
             }
 
-            string[] output = await Task.WhenAll(tasksList);
-
-            return output;
+            return await Task.WhenAll(tasksList);
         }
     }
 }
