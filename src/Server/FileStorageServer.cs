@@ -31,7 +31,7 @@ namespace EvtaDor.Server
                     }
                     catch
                     {
-                        task.SetResult((string)null);
+                        task.SetResult(null);
                     }
                 }, EnumOtherParams.None); 
 
