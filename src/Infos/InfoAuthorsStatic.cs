@@ -19,14 +19,14 @@ namespace EvtaDor.Infos
         { 
             get 
             {
-                List<IInfoItems> iI = new List<IInfoItems>();
+                List<IInfoItems> items = new List<IInfoItems>();
 
                 foreach (var item in infos)
                 {
-                    iI.Add(item.Items);
+                    items.Add(item.Items);
                 }
 
-                return iI; 
+                return items; 
             } 
         }        
     }
