@@ -66,8 +66,8 @@ namespace EvtaDor.Security
         {
             tbUserPsw.Text = AppActivationUtils.ActivationState == AppActivationUtils.EnumActivationState.DoneActive ? InfoUserStatic.Info.Psw : string.Empty;
 
-            DescriptionAttribute descTask0 = AttributesUtils.GetDescriptionAttribute(AppActivationUtils.ActivationState);
-            lActivationStatus.Content = descTask0.Name;
+            DescriptionAttribute descState = AttributesUtils.GetDescriptionAttribute(AppActivationUtils.ActivationState);
+            lActivationStatus.Content = descState.Name;
 
             if (AppActivationUtils.ActivationState == AppActivationUtils.EnumActivationState.DoneActive)
                 lActivationError.Content = "(OK)";
