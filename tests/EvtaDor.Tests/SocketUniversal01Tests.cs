@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Threading.Tasks;
 using EvtaDor.Sockets;
@@ -25,6 +27,14 @@ namespace EvtaDor.Tests
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             return port;
+        }
+
+        // The bytes of one object, so that a test can send them in a single write
+        internal static byte[] Serialized(object value)
+        {
+            var bytes = new MemoryStream();
+            new BinaryFormatter().Serialize(bytes, value);
+            return bytes.ToArray();
         }
 
         internal static T Take<T>(BlockingCollection<T> items)
@@ -110,9 +120,29 @@ namespace EvtaDor.Tests
                 Assert.Equal("x", payload.Text);
                 Assert.Equal(42, payload.Number);
                 Assert.Equal("t", payload.Tags[0]); // the framework's plain values and generic lists are taken in
-                Assert.True(server.Send((object)new Version(1, 2))); // a framework type is not taken in
-                Assert.IsType<SerializationException>(Take(objects));
             });
+
+            // a framework type is not taken in; its bytes come in one write, so the refusal cannot cut a send short
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var refusing = new SocketUniversal01(Mode.Object);
+            var errors = new BlockingCollection<Exception>();
+            refusing.OnClientException += (p, e) => errors.Add(e);
+            try
+            {
+                Assert.True(refusing.ConnectAsClient("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    byte[] version = Serialized(new Version(1, 2));
+                    peer.GetStream().Write(version, 0, version.Length);
+                    Assert.IsType<SerializationException>(Take(errors));
+                }
+            }
+            finally
+            {
+                refusing.DisConnectAsClient();
+                listener.Stop();
+            }
         }
 
         [Fact]

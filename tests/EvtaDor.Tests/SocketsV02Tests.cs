@@ -106,13 +106,15 @@ namespace EvtaDor.Tests
             server.OnClientException += (s, c, xe) => got.Add(xe);
             server.OnClientDisConnect += (s, c) => got.Add("gone");
             server.Start();
-            SocketClient objects = null, junk = null;
+            SocketClient objects = null, refused = null, junk = null;
             try
             {
                 objects = Connect(server.Port, EnumDataMode.Object, new BlockingCollection<object>());
                 Assert.True(objects.Send((object)new Payload { Text = "obj", Number = 1 }));
                 Assert.Equal("obj", Assert.IsType<Payload>(Take(got)).Text);
-                Assert.True(objects.Send((object)new Version(1, 2))); // a framework type is not taken in
+                // a framework type is not taken in; its bytes go in one send, so the refusal cannot cut it short
+                refused = Connect(server.Port, EnumDataMode.Binary, new BlockingCollection<object>());
+                Assert.True(refused.Send(Serialized(new Version(1, 2))));
                 Assert.IsType<SerializationException>(Take(got));
                 Assert.Equal("gone", Take(got));
 
@@ -128,6 +130,7 @@ namespace EvtaDor.Tests
             {
                 server.Stop();
                 objects?.DisConnect();
+                refused?.DisConnect();
                 junk?.DisConnect();
             }
         }
