@@ -77,12 +77,8 @@ namespace EvtaDor.Server
 				}
 				catch
 				{
-					// An unreachable server gives null data, handed on as a reply is below
-					if (delegateOnResponseDone != null)
-					{
-						if (!EventOnUIDispatcher) delegateOnResponseDone(null, tag);
-						else Application.Current.Dispatcher.BeginInvoke(new Action(() => delegateOnResponseDone(null, tag)));
-					}
+					// An unreachable server gives null data, handed on as a reply is
+					Done(null);
 					return;
 				}
 
@@ -129,23 +125,28 @@ namespace EvtaDor.Server
 					}
 
 					// Done 
-					if (delegateOnResponseDone != null)
-					{
-						if (!EventOnUIDispatcher)
-						{
-							delegateOnResponseDone(data, tag);
-						}
-						else
-						{
-							Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-							{
-								delegateOnResponseDone(data, tag);
-							}));
-						}
-					}
+					Done(data);
 
 				}, httpRequest_out);
 			}, httpRequest);
+
+			void Done(object data)
+			{
+				if (delegateOnResponseDone != null)
+				{
+					if (!EventOnUIDispatcher)
+					{
+						delegateOnResponseDone(data, tag);
+					}
+					else
+					{
+						Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+						{
+							delegateOnResponseDone(data, tag);
+						}));
+					}
+				}
+			}
 		}
 	}
 }
